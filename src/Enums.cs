@@ -8,7 +8,7 @@ public enum Ind_mas { select_weapon, select_armor }
 public enum Material_states { concrete, metal, wood, blood }
 
 //Разбиваемые объекты.
-public enum States_Broken_obj { Window, Shelf, Safe, Barrel }
+public enum States_Broken_obj { Window, Shelf, Safe, Barrel, Door }
 
 //Сторона помощника.
 public enum assistant_sides { Right, Left }

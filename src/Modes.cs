@@ -329,7 +329,7 @@ public class Modes : MonoBehaviour
         }
         else
         {
-            PlayerPrefs.SetInt("ZChangeSpawn", 0);
+            PlayerPrefs.SetInt("zChangeSpawn", 0);
         }
 
         // Only the current mode's keys are written. Keys from other modes keep their old values.

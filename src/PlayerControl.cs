@@ -627,10 +627,9 @@ public class PlayerControl : MonoBehaviour
             {
                 if (col.GetComponent<SpriteRenderer>() == zs.Mode2Medicines[d])
                 {
-                    // The medkit heals a percentage of BaseHP, capped at BaseHP. The cap check
-                    // uses current HP instead of BaseHP. Worked example: with BaseHP 100, 60 HP
-                    // and value 30, the player heals to 90.
-                    player_HP = Mathf.RoundToInt(player_HP < BaseHP - (zs.Mode2MedicineValue / 100f) * player_HP ? player_HP + ((zs.Mode2MedicineValue / 100f) * BaseHP) : BaseHP);
+                    // The medkit heals a percentage of BaseHP, capped at BaseHP. Worked example:
+                    // with BaseHP 100, 60 HP and value 30, the player heals to 90.
+                    player_HP = Mathf.RoundToInt(player_HP < BaseHP - (zs.Mode2MedicineValue / 100f) * BaseHP ? player_HP + ((zs.Mode2MedicineValue / 100f) * BaseHP) : BaseHP);
                     zs.Mode2Medicines[d].gameObject.SetActive(false);
                     // The next medkit in rotation is shown after one is picked up, so only one is
                     // active at a time.

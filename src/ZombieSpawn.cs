@@ -372,13 +372,12 @@ public class ZombieSpawn : MonoBehaviour
     /// <summary>
     /// Spawns at most one zombie per TimerSpawn seconds and moves to the next wave only when the
     /// current wave has no zombies left to spawn and CurrentZombiesCount is back at 0. TimeToStart
-    /// is compared with Time.realtimeSinceStartup, which counts from application start rather than
-    /// level load. So after a scene reload the start delay has usually already passed.
+    /// is counted from the level's load.
     /// </summary>
     public void SpawnZombies()
     {
         //Если начались спавны.
-        if (Time.realtimeSinceStartup > TimeToStart)
+        if (Time.timeSinceLevelLoad > TimeToStart)
         {
             //Если не закончились волны.
             if (CurrentWave < (UseRandomZombieTypes ? zombieWavesRandom.Length : zombieWavesStandart.Length))
@@ -633,9 +632,8 @@ public class ZombieSpawn : MonoBehaviour
         if(!start)
         {
             start = true;
-            // timer is the same field SpawnZombies counts down, so damage ticks and spawn timing
-            // share one countdown.
-            timer = 1;
+            //Таймер урона.
+            Mode2Timer = 1;
             //Загрузить значение аптечки.
             Mode2MedicineValue = LoadModesFromMenu ? PlayerPrefs.GetFloat("zMode2Medicine") : Mode2MedicineValue;
             //Урон %.
@@ -672,16 +670,16 @@ public class ZombieSpawn : MonoBehaviour
             }
         }
         //Если таймер больше 0.
-        if(timer > 0)
+        if(Mode2Timer > 0)
         {
             //Уменьшить таймер.
-            timer -= Time.deltaTime;
+            Mode2Timer -= Time.deltaTime;
         }
         //Таймер дошел до 0.
         else
         {
             //Сбросить таймер.
-            timer = 1;
+            Mode2Timer = 1;
             //Дать ему урона.
             mainPlayer.ApplyDamage(mainPlayer.BaseHP * Mode2HPDamage / 100);
         }
@@ -755,15 +753,8 @@ public class ZombieSpawn : MonoBehaviour
     }
     void ModePerevod()
     {
-        // Mode5Nakarte is checked here before the menu value is loaded below, so this panel
-        // depends on the inspector value.
         if (!start)
         {
-            //Окно для перевода заложников.
-            if (Mode5Nakarte == 1)
-            {
-                ui_element.ModesUI[1].SetActive(true);
-            }
             //Загрузить определённый момент режима 5.
             start = true;
             //HP заложников.
@@ -772,6 +763,11 @@ public class ZombieSpawn : MonoBehaviour
             Mode5Vsego = LoadModesFromMenu ? PlayerPrefs.GetInt("zMode5All") : Mode5Vsego;
             //Количество заложников за раз.
             Mode5Nakarte = LoadModesFromMenu ? PlayerPrefs.GetInt("zMode5Map") : Mode5Nakarte;
+            //Окно для перевода заложников.
+            if (Mode5Nakarte == 1)
+            {
+                ui_element.ModesUI[1].SetActive(true);
+            }
             //UI для задачи Mode3Task1.
             ui_element.ModesUI[0].SetActive(true);
             //Финальная задача.
@@ -867,8 +863,7 @@ public class ZombieSpawn : MonoBehaviour
         SpawnZombies();
     }
     /// <summary>
-    /// Timed survival uses Time.timeSinceLevelLoad, unlike the spawn start, which uses realtime
-    /// since startup.
+    /// Timed survival uses Time.timeSinceLevelLoad, as the spawn start does.
     /// </summary>
     void TimeSurvive()
     {

@@ -74,8 +74,8 @@ public class slot_armor_info : MonoBehaviour {
 		menu_scr = GameObject.Find("Main Camera").GetComponent<menu>();
 
 		image_parameter[0].fillAmount = defense/10.0f;
-		// The bar scales HP by 1500, though the header says 500; 500 HP fills a third.
-		image_parameter[1].fillAmount = HP/1500.0f;
+		// The bar scales HP by the header's maximum, 500.
+		image_parameter[1].fillAmount = HP/500.0f;
 		image_parameter[2].fillAmount = mobility/100.0f;
 		
 		image_selected.gameObject.SetActive(false);

@@ -1,0 +1,91 @@
+using System;
+using System.Globalization;
+using System.IO;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>The host's part, what the Unity player does: it registers the scenes, loads "menu" and plays typed commands.</summary>
+public static class Program
+{
+    public static void Main(string[] args)
+    {
+        Host.Reset();
+        int p = Array.IndexOf(args, "--prefs");
+        if (p >= 0 && p + 1 < args.Length) Host.UsePrefsFile(args[p + 1]);
+        Scenes.Register();
+        Host.Load(0);
+        string line;
+        while ((line = Console.ReadLine()) != null) Commands.Execute(line, Console.Out);
+        PlayerPrefs.Save();
+    }
+}
+
+public static class Scenes
+{
+    public static void Register()
+    {
+        Host.AddScene("menu", MenuScene.Make);
+        string[] maps = { "map1", "map2", "map3", "Station", "Train" };
+        for (int i = 0; i < maps.Length; i++) { int id = i; Host.AddScene(maps[i], () => MapScene.Make(id)); }
+        Host.AddScene("Spawner", MapScene.MakeSpawner);
+    }
+}
+
+public static class Commands
+{
+    static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+    public static void Execute(string line, TextWriter o)
+    {
+        line = line.Trim();
+        if (line.Length == 0 || line.StartsWith("#")) return;
+        var w = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+        string cmd = w[0], arg = w.Length > 1 ? w[1] : null;
+        GameObject g = arg != null && cmd != "wait" && cmd != "level" && cmd != "axis" && cmd != "key" ? Host.Find(arg) : null;
+        if (g == null && arg != null && cmd != "wait" && cmd != "level" && cmd != "axis" && cmd != "key")
+        {
+            o.WriteLine("No object named " + arg);
+            return;
+        }
+        var xy = w.Length > 2 ? w[2].Split(' ') : new string[0];
+        Vector2 offset = xy.Length == 2 ? new Vector2(F(xy[0]), F(xy[1])) : Vector2.zero;
+        switch (cmd)
+        {
+            case "click": Host.Tap(g); break;
+            case "touch": Host.PointerDown(g, offset); Host.Step(); break;
+            case "drag": Host.PointerDrag(g, offset); Host.Step(); break;
+            case "release": Host.PointerUp(g, offset); Host.Step(); break;
+            case "key": Host.Key((KeyCode)Enum.Parse(typeof(KeyCode), arg)); break;
+            case "axis": Host.Axis(arg, F(w[2])); break;
+            case "type": g.GetComponent<InputField>().text = w.Length > 2 ? w[2] : ""; break;
+            case "toggle": g.GetComponent<Toggle>().isOn = !g.GetComponent<Toggle>().isOn; Host.Step(); break;
+            case "slide": g.GetComponent<Slider>().value = F(w[2]); Host.Step(); break;
+            case "wait": Host.Run(F(arg)); break;
+            case "level": int index; if (int.TryParse(arg, out index)) Host.Load(index); else Host.Load(arg); break;
+            case "context": if (!Host.ContextMenu(g, w[2])) o.WriteLine("No command " + w[2]); break;
+            case "show": if (g == null) Show(o); else foreach (var x in Host.FindAll(arg)) Show(o, x.transform, ""); break;
+            default: o.WriteLine("Unknown command: " + cmd); break;
+        }
+    }
+
+    static void Show(TextWriter o)
+    {
+        o.WriteLine("Level: " + Application.loadedLevelName);
+        foreach (var root in Host.Roots())
+            foreach (var t in root.GetComponentsInChildren<Text>())
+                if (t.enabled && t.text.Length > 0) o.WriteLine("  " + t.name + ": " + t.text.Replace("\n", " / "));
+    }
+
+    static void Show(TextWriter o, Transform t, string indent)
+    {
+        var g = t.gameObject;
+        string s = indent + g.name + (g.activeInHierarchy ? "" : " (inactive)") + " at " + (Vector2)t.position;
+        float z = t.eulerAngles.z;
+        if (z != 0) s += " z " + z.ToString("0");
+        if (g.GetComponent<Text>() is Text text) s += " \"" + text.text.Replace("\n", " / ") + "\"";
+        if (g.GetComponent<Image>() is Image image) s += " fill " + image.fillAmount.ToString("0.00") + " " + image.color + (image.crossFadeAlpha < 1 ? " alpha " + image.crossFadeAlpha.ToString("0.00") : "");
+        if (g.GetComponent<Button>() is Button button) s += button.enabled ? " [button]" : " [button off]";
+        o.WriteLine(s);
+        foreach (Transform c in t) Show(o, c, indent + "  ");
+    }
+}
