@@ -234,7 +234,7 @@ public static class MenuScene
         training.main_Step = new List<Main_Step> { new Main_Step {
             main_step_name = "Menu", id_step = 0, Active_PlPrefs = "Comix_", Active_PP_int = 1,
             Step = new List<Steps> {
-                new Steps { step_name = "Play", active_button = play, available_Buttons = new List<Button>(), isEnabled_Hand = true },
+                new Steps { step_name = "Play", active_button = play, available_Buttons = new List<Button>() },
                 new Steps { step_name = "Maps", isTime_assistant = true, wait_time = 2, isActive_assistant = true, string_assistant = "Choose a map", available_Buttons = new List<Button>() },
                 new Steps { step_name = "Map", active_button = maps[0], available_Buttons = new List<Button>(), isActive_Circle = true, circle_object = maps[0].gameObject },
             } } };

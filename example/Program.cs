@@ -39,15 +39,20 @@ public static class Commands
     {
         line = line.Trim();
         if (line.Length == 0 || line.StartsWith("#")) return;
-        var w = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
-        string cmd = w[0], arg = w.Length > 1 ? w[1] : null;
-        GameObject g = arg != null && cmd != "wait" && cmd != "level" && cmd != "axis" && cmd != "key" ? Host.Find(arg) : null;
-        if (g == null && arg != null && cmd != "wait" && cmd != "level" && cmd != "axis" && cmd != "key")
+        var w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        string cmd = w[0], arg = w.Length > 1 ? w[1] : null, rest = w.Length > 2 ? string.Join(" ", w, 2, w.Length - 2) : null;
+        GameObject g = null;
+        if (arg != null && cmd != "wait" && cmd != "level" && cmd != "axis" && cmd != "key")
         {
-            o.WriteLine("No object named " + arg);
-            return;
+            // A name may hold spaces ("Main Camera"): the shortest run of words that names an object.
+            for (int n = 1; n < w.Length && g == null; n++)
+            {
+                g = Host.Find(string.Join(" ", w, 1, n));
+                if (g != null) rest = n + 1 < w.Length ? string.Join(" ", w, n + 1, w.Length - n - 1) : null;
+            }
+            if (g == null) { o.WriteLine("No object named " + arg); return; }
         }
-        var xy = w.Length > 2 ? w[2].Split(' ') : new string[0];
+        var xy = rest != null ? rest.Split(' ') : new string[0];
         Vector2 offset = xy.Length == 2 ? new Vector2(F(xy[0]), F(xy[1])) : Vector2.zero;
         switch (cmd)
         {
@@ -56,14 +61,14 @@ public static class Commands
             case "drag": Host.PointerDrag(g, offset); Host.Step(); break;
             case "release": Host.PointerUp(g, offset); Host.Step(); break;
             case "key": Host.Key((KeyCode)Enum.Parse(typeof(KeyCode), arg)); break;
-            case "axis": Host.Axis(arg, F(w[2])); break;
-            case "type": g.GetComponent<InputField>().text = w.Length > 2 ? w[2] : ""; break;
+            case "axis": Host.Axis(arg, F(rest)); break;
+            case "type": g.GetComponent<InputField>().text = rest ?? ""; break;
             case "toggle": g.GetComponent<Toggle>().isOn = !g.GetComponent<Toggle>().isOn; Host.Step(); break;
-            case "slide": g.GetComponent<Slider>().value = F(w[2]); Host.Step(); break;
+            case "slide": g.GetComponent<Slider>().value = F(rest); Host.Step(); break;
             case "wait": Host.Run(F(arg)); break;
             case "level": int index; if (int.TryParse(arg, out index)) Host.Load(index); else Host.Load(arg); break;
-            case "context": if (!Host.ContextMenu(g, w[2])) o.WriteLine("No command " + w[2]); break;
-            case "show": if (g == null) Show(o); else foreach (var x in Host.FindAll(arg)) Show(o, x.transform, ""); break;
+            case "context": if (!Host.ContextMenu(g, rest)) o.WriteLine("No command " + rest); break;
+            case "show": if (g == null) Show(o); else foreach (var x in Host.FindAll(g.name)) Show(o, x.transform, ""); break;
             default: o.WriteLine("Unknown command: " + cmd); break;
         }
     }

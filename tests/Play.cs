@@ -12,6 +12,7 @@ public abstract class Play
         Host.Reset();
         Scenes.Register();
         Host.Load(level);
+        Host.Step();
     }
 
     protected string Do(params string[] lines)
