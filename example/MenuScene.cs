@@ -20,7 +20,7 @@ public static class MenuScene
     static readonly (slot_armor_info.weapon_type type, string name, float hp, float defense, float mobility)[] Armors =
     {
         (slot_armor_info.weapon_type.Шлем, "Cap", 100, 0, 100),
-        (slot_armor_info.weapon_type.Жилет, "Vest", 400, 5, 80),
+        (slot_armor_info.weapon_type.Жилет, "Vest", 500, 5, 80),
         (slot_armor_info.weapon_type.Штаны, "Pants", 50, 2, 90),
         (slot_armor_info.weapon_type.Ботинки, "Boots", 30, 1, 100),
         (slot_armor_info.weapon_type.Рукавицы, "Gloves", 20, 1, 100),

@@ -163,7 +163,7 @@ public class MenuTests : Play
     public void M9_equipped_armour_sets_the_players_hp_protection_and_speed()
     {
         Do("click Button_armor");
-        Assert.Equal(400 / 500f, Get<Image>("Vest/bar_hp").fillAmount, 3);
+        Assert.Equal(1f, Get<Image>("Vest/bar_hp").fillAmount, 3);
         Do("click Vest");
         Assert.Equal(10, PlayerPrefs.GetInt("slot_armor_0"));
         Assert.Equal("icon_Vest", Get<Image>("Slot_armor_0").sprite.name);
@@ -174,9 +174,9 @@ public class MenuTests : Play
         Assert.Equal("icon_Gloves", Get<Image>("Slot_armor_1").sprite.name);
         Do("click Button_armor", "click Vest");
         Launch(0, "StandartMode");
-        Assert.Equal(100 + 400, Player.player_HP);
+        Assert.Equal(100 + 500, Player.player_HP);
         Player.ApplyDamage(100);
-        Assert.Equal(500 - 95, Player.player_HP);
+        Assert.Equal(600 - 95, Player.player_HP);
     }
 
     [Fact]
