@@ -237,7 +237,7 @@ public class UI_element : MonoBehaviour
 				{
 					AdmobAd.Instance().ShowInterstitialAd();
 				}
-				// Time scale 0 stops gameplay while the shop is open; each exit path (1, 2) sets
+				// Time scale 0 stops gameplay while the shop is open; each exit path (1, 2, 7) sets
 				// it back to 1.
 				Time.timeScale = 0f;
 				paused = true;
@@ -289,6 +289,7 @@ public class UI_element : MonoBehaviour
 		}
 		if(id_button == 7)
 		{
+			Time.timeScale = 1f;
 			paused = false;
 			Application.LoadLevel(Application.loadedLevel);
 		}

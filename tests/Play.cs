@@ -5,7 +5,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>Each test starts from a clean engine, empty PlayerPrefs and the menu scene, and plays typed commands.</summary>
-public abstract class Play
+public abstract class Play : System.IDisposable
 {
     protected Play(int level = 0)
     {
@@ -14,6 +14,9 @@ public abstract class Play
         Host.Load(level);
         Host.Step();
     }
+
+    /// <summary>No script threw and no message went unreceived.</summary>
+    public void Dispose() { Assert.Empty(Host.errors); }
 
     protected string Do(params string[] lines)
     {

@@ -132,7 +132,7 @@ public class WorldTests : Play
         Do("click Button_pause", "click Button_restart");
         Assert.Equal("map1", Application.loadedLevelName);
         Assert.True(player == null);
-        Launch(0, "StandartMode");
+        Assert.Equal(1, Time.timeScale);
         Do("wait 0.2", "click Button_pause", "click Button_menu");
         Assert.Equal("menu", Application.loadedLevelName);
         Assert.Equal(1, Time.timeScale);
