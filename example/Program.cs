@@ -14,6 +14,7 @@ public static class Program
         if (p >= 0 && p + 1 < args.Length) Host.UsePrefsFile(args[p + 1]);
         Scenes.Register();
         Host.Load(0);
+        Host.Step();
         string line;
         while ((line = Console.ReadLine()) != null) Commands.Execute(line, Console.Out);
         PlayerPrefs.Save();

@@ -71,8 +71,6 @@ namespace UnityEngine
         }
     }
 
-    public enum ForceMode2D { Force, Impulse }
-
     public sealed class Rigidbody2D : Component
     {
         public Vector2 velocity;
