@@ -36,6 +36,19 @@ public static class MapScene
         return g;
     }
 
+    /// <summary>An inactive parent of trigger pick-ups that the mode switches on.</summary>
+    static GameObject PickUps(string name, string item, Transform world, float[,] at)
+    {
+        var parent = Off(Go(name, world));
+        for (int i = 0; i < at.GetLength(0); i++)
+        {
+            var g = Go(item + i, parent.transform, at[i, 0], at[i, 1]);
+            g.tag = "Mode_objects"; g.layer = Pickups;
+            Sprite(g); Circle(g, 0.3f, true);
+        }
+        return parent;
+    }
+
     static GameObject Zombie(string name, float hp, int exp, int money, GameObject blood)
     {
         var g = Prefab(name);
@@ -285,23 +298,9 @@ public static class MapScene
         float[,] spawns = { { -8, 6 }, { 8, 6 }, { 0, -7 } };
         for (int i = 0; i < 3; i++) Go("Spawn_" + i, zs.ParentSpawn.transform, spawns[i, 0], spawns[i, 1]);
         zs.Mode6Prefab = bossPrefab;
-        zs.Mode2ParentMedicine = Off(Go("Medicines", world));
-        float[,] medkits = { { 2, 0 }, { -3, 2 }, { 0, -3 } };
-        for (int i = 0; i < 3; i++)
-        {
-            var m = Go("Medkit_" + i, zs.Mode2ParentMedicine.transform, medkits[i, 0], medkits[i, 1]);
-            m.tag = "Mode_objects"; m.layer = Pickups;
-            Sprite(m); Circle(m, 0.3f, true);
-        }
+        zs.Mode2ParentMedicine = PickUps("Medicines", "Medkit_", world, new float[,] { { 2, 0 }, { -3, 2 }, { 0, -3 } });
         zs.Mode2Count = 2;
-        zs.Mode3ParentKanistru = Off(Go("Kanistry", world));
-        float[,] cans = { { 3, 0 }, { -3, 3 }, { 3, -3 } };
-        for (int i = 0; i < 3; i++)
-        {
-            var c = Go("Jerrycan_" + i, zs.Mode3ParentKanistru.transform, cans[i, 0], cans[i, 1]);
-            c.tag = "Mode_objects"; c.layer = Pickups;
-            Sprite(c); Circle(c, 0.3f, true);
-        }
+        zs.Mode3ParentKanistru = PickUps("Kanistry", "Jerrycan_", world, new float[,] { { 3, 0 }, { -3, 3 }, { 3, -3 } });
         var car = Go("Dynamic_car", world, -5, 0);
         car.tag = "Mode_objects"; car.layer = Pickups;
         Sprite(car); Box(car, 1, 1).isTrigger = true;

@@ -25,7 +25,6 @@ namespace UnityEngine
         internal class Routine
         {
             public MonoBehaviour owner; public IEnumerator routine; public object wait; public float until; public int frame;
-            public Coroutine handle = new Coroutine();
         }
 
         // ---- scenes ----
@@ -281,13 +280,13 @@ namespace UnityEngine
             if (!owner.go.activeInHierarchy) { Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!"); return null; }
             var r = new Routine { owner = owner, routine = routine };
             if (Advance(r)) coroutines.Add(r);
-            return r.handle;
+            return new Coroutine();
         }
         static bool Advance(Routine r)
         {
             bool more = false;
             Guard(() => more = r.routine.MoveNext(), r.owner.GetType().Name + " coroutine");
-            if (!more) { r.handle.done = true; return false; }
+            if (!more) return false;
             r.wait = r.routine.Current; r.frame = Time.frames;
             if (r.wait is WaitForSeconds w) r.until = Time.now + w.seconds;
             if (r.wait is WaitForSecondsRealtime rt) r.until = Time.realNow + rt.seconds;
@@ -302,8 +301,7 @@ namespace UnityEngine
                 bool ready = endOfFrame ? r.wait is WaitForEndOfFrame
                     : !(r.wait is WaitForEndOfFrame) && r.frame < Time.frames && (
                         r.wait is WaitForSeconds ? Time.now >= r.until - 1e-4f :
-                        r.wait is WaitForSecondsRealtime ? Time.realNow >= r.until - 1e-4f :
-                        r.wait is Coroutine h ? h.done : true);
+                        r.wait is WaitForSecondsRealtime ? Time.realNow >= r.until - 1e-4f : true);
                 if (ready && !Advance(r)) coroutines.Remove(r);
             }
         }
