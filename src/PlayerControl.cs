@@ -220,7 +220,10 @@ public class PlayerControl : MonoBehaviour
                 {
                     ammo_clip[i] = load_ammo_gun[i];
                     if (id_type_gun_temp > 0)
+                    {
                         PlayerPrefs.SetInt("ammo_weapon_" + id_type_gun_temp + "_" + id_gun_temp, 0);
+                        load_ammo_gun[i] = 0;
+                    }
                 }
             }
         }

@@ -437,8 +437,6 @@ public class ZombieSpawn : MonoBehaviour
                     }
                     else if(!isFinish) //Чтобы не вызывать Finish Panel по нескольку раз.
                     {
-                        //Режим закончен.
-                        isFinish = true;
                         //Конец режима.
                         Finish(true);
                     }
@@ -451,6 +449,10 @@ public class ZombieSpawn : MonoBehaviour
     //Конец карты.
     public void Finish(bool win)
     {
+        //Чтобы не вызывать Finish Panel по нескольку раз.
+        if(isFinish) return;
+        //Режим закончен.
+        isFinish = true;
         //Вывод сообщения.
         Message(win?string.Empty:"Wasted",win?0:1.7f,999f,win?mapSounds.FinishRound:mapSounds.LoseRound);
         //Определённый текст.

@@ -64,6 +64,18 @@ public class MapTests : Play
     }
 
     [Fact]
+    public void G3_a_reserve_shorter_than_a_clip_goes_into_the_first_clip_once()
+    {
+        PlayerPrefs.SetInt("slot_0", 10);
+        PlayerPrefs.SetInt("ammo_weapon_1_0", 10);
+        Launch(0, "StandartMode");
+        Do("wait 0.1");
+        Assert.Equal("0 | 10", Text("Text_ammo"));
+        Do("touch Fire 0 60", "wait 4", "release Fire", "wait 3");
+        Assert.Equal("0 | 0", Text("Text_ammo"));
+    }
+
+    [Fact]
     public void G4_change_weapon_arms_the_next_filled_slot()
     {
         PlayerPrefs.SetInt("slot_1", 10);

@@ -66,6 +66,12 @@ public class ModeTests : Play
         Assert.False(Active("FinishPanel"));
         Teleport(-5, 0);
         Assert.True(Active("FinishPanel"));
+        int money = PlayerPrefs.GetInt("player_cr");
+        Zombie(0, -1);
+        Do("wait 20");
+        Assert.True(Active("text_Completed"));
+        Assert.NotEqual("Wasted", Text("WaveText"));
+        Assert.Equal(money, PlayerPrefs.GetInt("player_cr"));
     }
 
     [Fact]
