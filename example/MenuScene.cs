@@ -126,7 +126,8 @@ public static class MenuScene
         m.panel_button_weapon = Ui("panel_button_weapon", canvas);
         for (int i = 0; i < 4; i++)
         {
-            m.image_weapon_slots[i] = Btn("Slot_weapon_" + i, canvas, () => m.panel_button_weapon.SetActive(true), 300, 200 - 100 * i).GetComponent<Image>();
+            int slot = i;
+            m.image_weapon_slots[i] = Btn("Slot_weapon_" + i, canvas, () => { m.slot_button(slot); m.panel_button_weapon.SetActive(true); }, 300, 200 - 100 * i).GetComponent<Image>();
             m.image_weapon_slots[i].color = m.color_Deactive;
             m.panel_weapon_icon[i] = Img("Icon", m.image_weapon_slots[i].transform);
         }
@@ -155,11 +156,16 @@ public static class MenuScene
             m.pref_icon_weapon[i] = card;
         }
 
-        // The armour slots and list.
-        m.panel_armor_icon = new Image[5];
+        // The armour slots and list; the last slot holds the gloves' second icon.
+        m.panel_armor_icon = new Image[6];
         m.panel_button_armor = Off(Ui("panel_button_armor", canvas));
-        for (int i = 0; i < 5; i++) m.panel_armor_icon[i] = Img("Slot_armor_" + i, canvas, -300, 200 - 100 * i);
-        Btn("Button_armor", canvas, () => m.panel_button_armor.SetActive(true), -300, -300);
+        for (int i = 0; i < 5; i++)
+        {
+            int slot = i;
+            var button = Btn("Slot_armor_" + i, canvas, () => { m.slot_button(slot); m.panel_button_armor.SetActive(true); }, -300, 200 - 100 * i);
+            m.panel_armor_icon[i] = Img("Icon", button.transform);
+        }
+        m.panel_armor_icon[5] = Img("Icon_2", m.panel_armor_icon[4].transform.parent, 40);
         for (int i = 0; i < Armors.Length; i++)
         {
             var a = Armors[i];

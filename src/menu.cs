@@ -131,6 +131,12 @@ public class menu : MonoBehaviour {
 		}
 	}
 
+	/// <summary>A slot's button: the card tapped next equips into slot id.</summary>
+	public void slot_button(int id)
+	{
+		id_slot = id;
+	}
+
 	/// <summary>0 gives the weapon slots their unlit colour back.</summary>
 	public void DeactiveColor_Changed_slots(int id_slots)
 	{

@@ -116,27 +116,35 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void M7_equipping_an_owned_weapon_fills_the_slot_and_the_map_holds_it()
+    public void M7_a_slot_button_then_an_owned_weapon_fills_that_slot_and_the_map_holds_it()
     {
-        Restart(("weapon_buy_1_0", 1));
+        Restart(("weapon_buy_1_0", 1), ("weapon_buy_2_0", 1), ("ammo_weapon_1_0", 40), ("ammo_weapon_2_0", 10));
         Assert.Equal("LOCK - Need level 2", Text("Magnum/name_element"));
         Assert.Equal(Color.red, Get<Text>("Magnum/name_element").color);
-        Assert.Equal(Color.black, Get<Image>("icon_Shotgun").color);
+        Assert.Equal(Color.black, Get<Image>("icon_Minigun").color);
         var audio = Get<AudioSource>("Main Camera");
-        Do("click Rifle");
-        Assert.Equal(10, PlayerPrefs.GetInt("slot_0"));
-        Assert.Equal("icon_Rifle", Get<Image>("Slot_weapon_0/Icon").sprite.name);
+        Do("click Slot_weapon_2", "click Rifle");
+        Assert.Equal(10, PlayerPrefs.GetInt("slot_2"));
+        Assert.Equal("icon_Rifle", Get<Image>("Slot_weapon_2/Icon").sprite.name);
         Assert.True(Obj("Rifle/selected").activeSelf);
         Assert.Equal("equip", audio.clip.name);
         Assert.Equal(1, audio.plays);
         Assert.False(Active("panel_button_weapon"));
         var menu = Get<menu>("Main Camera");
-        Assert.Equal(menu.color_Active, Get<Image>("Slot_weapon_0").color);
-        Do("click Slot_weapon_0", "click Button_close_weapons");
+        Assert.Equal(menu.color_Active, Get<Image>("Slot_weapon_2").color);
         Assert.Equal(menu.color_Deactive, Get<Image>("Slot_weapon_0").color);
+        Do("click Slot_weapon_1", "click Shotgun");
+        Assert.Equal(20, PlayerPrefs.GetInt("slot_1"));
+        Assert.Equal(0, PlayerPrefs.GetInt("slot_0"));
+        Do("click Slot_weapon_1", "click Button_close_weapons");
+        Assert.Equal(menu.color_Deactive, Get<Image>("Slot_weapon_2").color);
         Launch(0, "StandartMode");
-        Assert.Equal(10, Player.slot_weapon[0]);
-        Assert.Equal(1, Player.id_type_gun);
+        Do("wait 0.1");
+        Assert.Equal("999 | 17", Text("Text_ammo"));
+        Do("click Button_change_weapon", "wait 0.1");
+        Assert.Equal("6 | 4", Text("Text_ammo"));
+        Do("click Button_change_weapon", "wait 0.1");
+        Assert.Equal("10 | 30", Text("Text_ammo"));
     }
 
     [Fact]
@@ -160,29 +168,29 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void M9_equipped_armour_sets_the_players_hp_protection_and_speed()
+    public void M9_armour_in_two_slots_sets_the_players_hp_protection_and_speed()
     {
-        Do("click Button_armor");
+        Do("click Slot_armor_1");
         Assert.Equal(1f, Get<Image>("Vest/bar_hp").fillAmount, 3);
         Do("click Vest");
-        Assert.Equal(10, PlayerPrefs.GetInt("slot_armor_0"));
-        Assert.Equal("icon_Vest", Get<Image>("Slot_armor_0").sprite.name);
+        Assert.Equal(10, PlayerPrefs.GetInt("slot_armor_1"));
+        Assert.Equal("icon_Vest", Get<Image>("Slot_armor_1/Icon").sprite.name);
         Assert.False(Active("panel_button_armor"));
+        Do("click Slot_armor_4", "click Gloves");
+        Assert.Equal(40, PlayerPrefs.GetInt("slot_armor_4"));
+        Assert.Equal("icon_Gloves", Get<Image>("Slot_armor_4/Icon_2").sprite.name);
         Do("wait 0.1");
-        Assert.Equal(500 * (100 + 80) / 2 / 100, PlayerPrefs.GetInt("move_speed_player"));
-        Do("click Button_armor", "click Gloves");
-        Assert.Equal("icon_Gloves", Get<Image>("Slot_armor_1").sprite.name);
-        Do("click Button_armor", "click Vest");
+        Assert.Equal(500 * (100 + 80 + 100) / 3 / 100, PlayerPrefs.GetInt("move_speed_player"));
         Launch(0, "StandartMode");
-        Assert.Equal(100 + 500, Player.player_HP);
+        Assert.Equal(100 + 500 + 20, Player.player_HP);
         Player.ApplyDamage(100);
-        Assert.Equal(600 - 95, Player.player_HP);
+        Assert.Equal(620 - 94, Player.player_HP);
     }
 
     [Fact]
     public void M10_in_the_shop_view_an_armour_card_shows_its_preview_and_name()
     {
-        Do("click Button_shop", "click Button_armor", "click Vest");
+        Do("click Button_shop", "click Slot_armor_0", "click Vest");
         Assert.True(Active("icon_score_armor_vest"));
         Assert.False(Active("icon_score_armor_helemt_boots_gloves"));
         Assert.True(Active("Parameters_armor"));

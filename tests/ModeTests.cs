@@ -20,7 +20,7 @@ public class ModeTests : Play
     [Fact]
     public void G10_low_hp_shows_medkits_drains_hp_and_a_medkit_heals_a_share_of_base_hp()
     {
-        Do("click Button_armor", "click Vest");
+        Do("click Slot_armor_0", "click Vest");
         Launch(0, "LowHP");
         Assert.True(Active("Medkit_0") && Active("Medkit_1"));
         Assert.False(Active("Medkit_2"));
