@@ -141,6 +141,7 @@ public static class MenuScene
             card.AddComponent<Button>().onClick.AddListener(info.active_slot);
             info.TypeWeapon = w.type; info.id_number_element = w.index; info.name_elemtnt = w.name;
             info.weapon_price = w.price; info.level_available = w.level; info.damage = w.damage;
+            info.weapon_price_prem = w.name == "Carbine" ? 25 : 0;
             info.fire_rate = w.rate; info.time_reload = w.reload; info.ammo_clip = w.clip;
             info.name_element = Label("name_element", card.transform);
             info.Text_Properties_1 = Label("Text_Properties_1", card.transform, "Damage");
@@ -194,7 +195,8 @@ public static class MenuScene
         m.icon_score_weapon = Img("icon_score_weapon", m.Parameters_weapon.transform);
         m.Text_Name_Weapon = Label("Text_Name_Weapon", m.Parameters_weapon.transform);
         m.text_ammo = Label("text_ammo", m.Parameters_weapon.transform);
-        m.button_buy_ammo = Btn("button_buy_ammo", m.Parameters_weapon.transform, null);
+        m.button_buy_ammo = Btn("button_buy_ammo", m.Parameters_weapon.transform, m.buy_ammo);
+        Btn("Button_buy_weapon", m.Parameters_weapon.transform, m.buy_weapon);
         m.Text_price_ammo = Label("Text_price_ammo", m.button_buy_ammo.transform);
         m.parameters_upgrades = Ui("parameters_upgrades", m.Parameters_weapon.transform);
         m.obj_hide_upgrades = Off(Ui("obj_hide_upgrades", m.Parameters_weapon.transform));
@@ -203,6 +205,7 @@ public static class MenuScene
         m.icon_score_armor_vest = Img("icon_score_armor_vest", m.Parameters_armor.transform);
         m.icon_score_armor_pants = Img("icon_score_armor_pants", m.Parameters_armor.transform);
         m.text_name_armor = Label("text_name_armor", m.Parameters_armor.transform);
+        Btn("Button_buy_armor", m.Parameters_armor.transform, m.buy_armor);
         m.button_close_upgrades_armor = Btn("button_close_upgrades_armor", m.Parameters_armor.transform, null);
         m.obj_hide_upgrades_armor = Off(Ui("obj_hide_upgrades_armor", m.Parameters_armor.transform));
         m.parameters_upgrades_armor = Ui("parameters_upgrades_armor", m.Parameters_armor.transform);

@@ -137,6 +137,51 @@ public class menu : MonoBehaviour {
 		id_slot = id;
 	}
 
+	/// <summary>The shop's buy button: the chosen weapon, once, when open at the player's level.</summary>
+	public void buy_weapon()
+	{
+		slot_info card = select_weapon_score.GetComponent<slot_info>();
+		string key = "weapon_buy_" + (int)card.TypeWeapon + "_" + card.id_number_element;
+		if(PlayerPrefs.GetInt(key) == 0 && Pay(parameter_weapon[5], parameter_weapon[6], parameter_weapon[7]))
+			PlayerPrefs.SetInt(key, 1);
+	}
+
+	/// <summary>The shop's buy button: the chosen armour, once, when open at the player's level.</summary>
+	public void buy_armor()
+	{
+		slot_armor_info card = select_armor_score.GetComponent<slot_armor_info>();
+		string key = "armor_buy_" + (int)card.TypeArmor + "_" + card.id_number_element;
+		if(PlayerPrefs.GetInt(key) == 0 && Pay(parameter_armor[3], parameter_armor[4], parameter_armor[5]))
+			PlayerPrefs.SetInt(key, 1);
+	}
+
+	/// <summary>The shop's ammo button: 25 rounds of the chosen weapon for price_ammo of its type.</summary>
+	public void buy_ammo()
+	{
+		slot_info card = select_weapon_score.GetComponent<slot_info>();
+		string key = "ammo_weapon_" + (int)card.TypeWeapon + "_" + card.id_number_element;
+		if(Pay(price_ammo[(int)card.TypeWeapon], 0, 0))
+		{
+			PlayerPrefs.SetInt(key, PlayerPrefs.GetInt(key) + 25);
+			parameter_weapon[4] = PlayerPrefs.GetInt(key);
+			text_ammo.text = "Ammo\n" + parameter_weapon[4];
+		}
+	}
+
+	/// <summary>
+	/// Takes the premium price in premium money when it is above 0, else the price in money; false
+	/// and nothing taken below the level or with too little money.
+	/// </summary>
+	bool Pay(float price, float price_prem, float level)
+	{
+		string money = price_prem > 0 ? "pl_prem_cr" : "player_cr";
+		int cost = (int)(price_prem > 0 ? price_prem : price);
+		if(level > PlayerPrefs.GetInt("level_player") || PlayerPrefs.GetInt(money) < cost)
+			return false;
+		PlayerPrefs.SetInt(money, PlayerPrefs.GetInt(money) - cost);
+		return true;
+	}
+
 	/// <summary>0 gives the weapon slots their unlit colour back.</summary>
 	public void DeactiveColor_Changed_slots(int id_slots)
 	{

@@ -248,6 +248,8 @@ public class slot_info : MonoBehaviour {
 				else
 				{
 					menu_scr.text_ammo.text = "Ammo\n" + menu_scr.parameter_weapon[4];
+					menu_scr.button_buy_ammo.gameObject.SetActive(true);
+					menu_scr.Text_price_ammo.gameObject.SetActive(true);
 					// price_ammo is indexed by weapon type, so it needs one entry per enum value.
 					menu_scr.Text_price_ammo.text = "$"+ menu_scr.price_ammo[(int)TypeWeapon] + " for 25 rounds";
 				}

@@ -165,6 +165,9 @@ public class MenuTests : Play
         Do("click Pistol");
         Assert.Equal("Ammo\n---", Text("text_ammo"));
         Assert.False(Active("button_buy_ammo"));
+        Do("click Shotgun");
+        Assert.True(Active("Text_price_ammo"));
+        Assert.Equal("$60 for 25 rounds", Text("Text_price_ammo"));
     }
 
     [Fact]
@@ -216,6 +219,29 @@ public class MenuTests : Play
         OpenIAB.MarkPaid(Billing.SKU_level_up);
         Do("click Button_buy_10");
         Assert.Equal(1, PlayerPrefs.GetInt("level_player"));
+    }
+
+    [Fact]
+    public void M14_the_shop_sells_open_affordable_items_once_and_rounds_by_25()
+    {
+        Restart(("player_cr", 1000), ("pl_prem_cr", 30), ("level_player", 3));
+        (int, int) Money() { return (PlayerPrefs.GetInt("player_cr"), PlayerPrefs.GetInt("pl_prem_cr")); }
+        Do("click Button_shop", "click Rifle", "click Button_buy_weapon", "wait 0.1");
+        Assert.Equal(1, PlayerPrefs.GetInt("weapon_buy_1_0"));
+        Assert.Equal(Color.white, Get<Image>("icon_Rifle").color);
+        Assert.Equal((500, 30), Money());
+        Do("click Button_buy_weapon", "click Minigun", "click Button_buy_weapon", "click Shotgun", "click Button_buy_weapon");
+        Assert.Equal((500, 30), Money());
+        Assert.Equal(0, PlayerPrefs.GetInt("weapon_buy_3_0") + PlayerPrefs.GetInt("weapon_buy_2_0"));
+        Do("click Carbine", "click Button_buy_weapon");
+        Assert.Equal((500, 5), Money());
+        Do("click Slot_armor_1", "click Vest", "click Button_buy_armor", "wait 0.1");
+        Assert.Equal(1, PlayerPrefs.GetInt("armor_buy_1_0"));
+        Assert.Equal(Color.white, Get<Image>("icon_Vest").color);
+        Do("click Rifle", "click button_buy_ammo", "click button_buy_ammo");
+        Assert.Equal((320, 5), Money());
+        Assert.Equal("Ammo\n50", Text("text_ammo"));
+        Assert.Equal(50, PlayerPrefs.GetInt("ammo_weapon_1_0"));
     }
 
     [Fact]
