@@ -12,6 +12,9 @@ public static class MapScene
 {
     const int Pickups = 2, PlayerLayer = 8, ZombieLayer = 9, BreakLayer = 10;
     static readonly int[] WeaponCounts = { 8, 9, 6, 5 };
+    // The difficulty of map1, map2, map3, Station and Train.
+    static readonly Light2dManager.difficult_states[] Difficulty = { Light2dManager.difficult_states.Normal,
+        Light2dManager.difficult_states.Easy, Light2dManager.difficult_states.Hard, Light2dManager.difficult_states.Normal, Light2dManager.difficult_states.Hard };
 
     static GameObject Prefab(string name) { return Host.MakePrefab(Go(name)); }
     static T With<T>(GameObject g) where T : Component { return g.AddComponent<T>(); }
@@ -354,6 +357,7 @@ public static class MapScene
 
         // Lighting.
         Color Shade(float v) { return new Color(v, v, v); }
+        lights.state = Difficulty[mapId];
         lights.m_color_walls = new[] { Shade(1), Shade(0.7f), Shade(0.4f), Shade(0.2f) };
         lights.m_color_ambient_outer_light = new[] { Shade(0.9f), Shade(0.6f), Shade(0.3f), Shade(0.1f) };
         lights.m_color_ambient_iner_light = new[] { Shade(0.8f), Shade(0.5f), Shade(0.25f), Shade(0.05f) };
@@ -399,9 +403,9 @@ public static class MapScene
         tm.mode = Train_manager.Train_State.inTrain;
         tm.speed_Max = 0.2f; tm.active_speed = 0.05f;
         tm.limit_points = new[] { Go("Limit_left", train.transform, -30, 0).transform, Go("Limit_right", train.transform, 30, 0).transform };
-        tm.moving_gameobjects = new Transform[3];
+        tm.moving_gameobjects = new Transform[4];
         for (int i = 0; i < 3; i++) tm.moving_gameobjects[i] = Go("Scenery_" + i, train.transform, -20 + 20 * i, 10).transform;
-        tm.active_gameObject = Go("Station_scenery", train.transform, 0, 10).transform;
+        tm.active_gameObject = tm.moving_gameobjects[3] = Go("Station_scenery", train.transform, 0, 10).transform;
         tm.doors = new[] { Go("Door_left", train.transform, -3, 1).AddComponent<Animator>(), Go("Door_right", train.transform, 3, 1).AddComponent<Animator>() };
         tm.Train_Lights = new Lightning[2];
         for (int i = 0; i < 2; i++)

@@ -227,6 +227,9 @@ public static class MenuScene
         test.waves = Ui("InputField_waves", test.ChangeGroup.transform).AddComponent<InputField>();
         test.zombies = Ui("InputField_zombies", test.ChangeGroup.transform).AddComponent<InputField>();
         test.countZombies = Ui("InputField_count", test.ChangeGroup.transform).AddComponent<InputField>();
+        test.waves.onEndEdit.AddListener(text => test.Waves());
+        test.zombies.onEndEdit.AddListener(text => test.Zombies());
+        test.countZombies.onEndEdit.AddListener(text => test.CountZombies());
 
         // The tutorial, shown once the comic has been seen.
         training.Canvas_tr = canvas;

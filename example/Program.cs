@@ -35,6 +35,7 @@ public static class Scenes
 public static class Commands
 {
     static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+    static Vector2 Offset(string[] xy) { return xy.Length == 2 ? new Vector2(F(xy[0]), F(xy[1])) : Vector2.zero; }
 
     public static void Execute(string line, TextWriter o)
     {
@@ -54,20 +55,20 @@ public static class Commands
             if (g == null) { o.WriteLine("No object named " + arg); return; }
         }
         var xy = rest != null ? rest.Split(' ') : new string[0];
-        Vector2 offset = xy.Length == 2 ? new Vector2(F(xy[0]), F(xy[1])) : Vector2.zero;
         switch (cmd)
         {
             case "click": Host.Tap(g); break;
-            case "touch": Host.PointerDown(g, offset); Host.Step(); break;
-            case "drag": Host.PointerDrag(g, offset); Host.Step(); break;
-            case "release": Host.PointerUp(g, offset); Host.Step(); break;
+            case "touch": Host.PointerDown(g, Offset(xy)); Host.Step(); break;
+            case "drag": Host.PointerDrag(g, Offset(xy)); Host.Step(); break;
+            case "release": Host.PointerUp(g, Offset(xy)); Host.Step(); break;
             case "key": Host.Key((KeyCode)Enum.Parse(typeof(KeyCode), arg)); break;
             case "axis": Host.Axis(arg, F(rest)); break;
-            case "type": g.GetComponent<InputField>().text = rest ?? ""; break;
+            case "type": Host.EndEdit(g, rest ?? ""); break;
             case "toggle": g.GetComponent<Toggle>().isOn = !g.GetComponent<Toggle>().isOn; Host.Step(); break;
             case "slide": g.GetComponent<Slider>().value = F(rest); Host.Step(); break;
             case "wait": Host.Run(F(arg)); break;
             case "level": int index; if (int.TryParse(arg, out index)) Host.Load(index); else Host.Load(arg); break;
+            case "event": if (xy.Length > 1) g.SendMessage(xy[0], int.Parse(xy[1])); else g.SendMessage(rest); break;
             case "context": if (!Host.ContextMenu(g, rest)) o.WriteLine("No command " + rest); break;
             case "show": if (g == null) Show(o); else foreach (var x in Host.FindAll(g.name)) Show(o, x.transform, ""); break;
             default: o.WriteLine("Unknown command: " + cmd); break;

@@ -102,17 +102,18 @@ public class MenuTests : Play
     [Fact]
     public void M6_the_tester_panel_overrides_the_waves_per_map()
     {
-        Do("type InputField_waves 2", "type InputField_zombies 1", "type InputField_count 1", "toggle Toggle_test");
+        Do("toggle Toggle_test");
         Assert.True(Active("ChangeGroup"));
-        Assert.Equal(2, PlayerPrefs.GetInt("testWaves0"));
+        Do("type InputField_waves 2", "type InputField_zombies 5", "type InputField_count 3");
+        Assert.Equal((2, 5, 3), (PlayerPrefs.GetInt("testWaves0"), PlayerPrefs.GetInt("testZombiesOnWave0"), PlayerPrefs.GetInt("testMaxZombies0")));
         Restart();
         Assert.Equal("2", Get<InputField>("InputField_waves").text);
-        Assert.Equal("1", Get<InputField>("InputField_count").text);
+        Assert.Equal("3", Get<InputField>("InputField_count").text);
         Do("toggle Toggle_test");
         Launch(0, "StandartMode");
         Assert.Equal(1, PlayerPrefs.GetInt("zChangeSpawn"));
-        Assert.Equal(new[] { 1, 1 }, Spawn.zombieWavesRandom);
-        Assert.Equal(1, Spawn.MaxZombiesOnTheMap);
+        Assert.Equal(new[] { 5, 5 }, Spawn.zombieWavesRandom);
+        Assert.Equal(3, Spawn.MaxZombiesOnTheMap);
     }
 
     [Fact]

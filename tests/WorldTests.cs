@@ -31,8 +31,10 @@ public class WorldTests : Play
 
         var docs = Collection(0).content.Where(d => d.activeSelf).ToArray();
         Assert.Equal(3, docs.Length);
-        foreach (var d in docs) Do("click " + d.name);
+        Do("click " + docs[0].name, "click " + docs[0].name);
         Assert.False(docs[0].activeSelf);
+        Assert.Equal("1/3", Text("Collections_HUD/Document_counter/text_count"));
+        foreach (var d in docs.Skip(1)) Do("click " + d.name);
         Assert.Equal("3/3", Text("Collections_HUD/Document_counter/text_count"));
         Assert.True(Collection(0).isCollectFinish);
         Spawn.Finish(true);
@@ -141,28 +143,26 @@ public class WorldTests : Play
     [Fact]
     public void G21_lighting_follows_the_difficulty()
     {
-        Light2dManager Lights(Light2dManager.difficult_states state)
+        Light2dManager Lights(string map)
         {
-            Host.Load("map1");
-            var l = Get<Light2dManager>("Main Camera");
-            l.state = state;
+            Host.Load(map);
             Host.Step();
-            return l;
+            return Get<Light2dManager>("Main Camera");
         }
-        var normal = Lights(Light2dManager.difficult_states.Normal);
+        var normal = Lights("map1");
         Assert.Equal(normal.m_color_walls[1], Get<Light2D.LightObstacleSprite>("Wall").Color);
         Assert.Equal(normal.m_color_ambient_iner_light[1], Get<Light2D.LightSprite>("Ambient_iner").Color);
         Assert.False(Active("Fonar") || Active("Lamps"));
-        Lights(Light2dManager.difficult_states.Hard);
+        Lights("map3");
         Assert.True(Active("Fonar") && Active("Lamps"));
-        Lights(Light2dManager.difficult_states.Easy);
+        Lights("map2");
         Assert.False(Get<Light2D.LightingSystem>("Main Camera").enabled);
         Assert.False(Active("Fonar"));
         PlayerPrefs.SetInt("Diffical_lvl", 2);
-        Lights(Light2dManager.difficult_states.Normal);
+        Lights("map1");
         Assert.Equal(Color.red, Get<Light2D.LightSprite>("Personal_light").Color);
         PlayerPrefs.SetInt("Diffical_lvl", 3);
-        Lights(Light2dManager.difficult_states.Normal);
+        Lights("map1");
         Assert.False(Active("Personal_light"));
     }
 
@@ -218,7 +218,8 @@ public class WorldTests : Play
         Do("key Q", "wait 4");
         Assert.True(doors.GetBool("isOpen"));
         Assert.False(Get<Lightning>("Train_lamp_0").isCanBlink);
-        Obj("Train_manager").SendMessage("Animator_Messsage", 0);
+        Assert.True(Active("Station_scenery") && Obj("Station_scenery").transform.position.x < 30);
+        Do("event Train_manager Animator_Messsage 0");
         Assert.False(doors.GetBool("isOpen"));
     }
 

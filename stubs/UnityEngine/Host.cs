@@ -122,15 +122,24 @@ namespace UnityEngine
         public static void PointerDown(GameObject g, Vector2 offset) { Pointer<IPointerDownHandler>(g, offset, (h, e) => h.OnPointerDown(e)); }
         public static void PointerDrag(GameObject g, Vector2 offset) { Pointer<IDragHandler>(g, offset, (h, e) => h.OnDrag(e)); }
         public static void PointerUp(GameObject g, Vector2 offset) { Pointer<IPointerUpHandler>(g, offset, (h, e) => h.OnPointerUp(e)); }
-        /// <summary>A tap: down on one frame, up on the next with the Button's onClick if it is still enabled and active; OnMouseDown for a collider.</summary>
+        /// <summary>A tap: down on one frame, up on the next with the Button's onClick if it is still enabled and active; OnMouseDown for an active, enabled collider.</summary>
         public static void Tap(GameObject g)
         {
             var button = g.GetComponent<UI.Button>();
-            if (button == null && g.GetComponent<Collider2D>() != null) { Broadcast(g, "OnMouseDown", null); Step(); return; }
+            var collider = g.GetComponent<Collider2D>();
+            if (button == null && collider != null) { if (collider.isActiveAndEnabled) Broadcast(g, "OnMouseDown", null); Step(); return; }
             PointerDown(g, Vector2.zero);
             Step();
             PointerUp(g, Vector2.zero);
             if (button != null && button.isActiveAndEnabled) Guard(() => button.onClick.Invoke(), "Button");
+            Step();
+        }
+        /// <summary>A player's edit of an InputField: the text, then onEndEdit as the edit ends.</summary>
+        public static void EndEdit(GameObject g, string text)
+        {
+            var field = g.GetComponent<UI.InputField>();
+            field.text = text;
+            Guard(() => field.onEndEdit.Invoke(text), "InputField");
             Step();
         }
         public static bool ContextMenu(GameObject g, string item)

@@ -94,7 +94,12 @@ namespace UnityEngine.UI
         public float value { get { return Math.Max(minValue, Math.Min(maxValue, _value)); } set { _value = value; } }
     }
 
-    public class InputField : MonoBehaviour { public string text = ""; }
+    public class InputField : MonoBehaviour
+    {
+        public class SubmitEvent : UnityEvent<string> { }
+        public string text = "";
+        public SubmitEvent onEndEdit = new SubmitEvent();
+    }
 
     public class GridLayoutGroup : MonoBehaviour
     {
