@@ -90,8 +90,17 @@ public static class Commands
         float z = t.eulerAngles.z;
         if (z != 0) s += " z " + z.ToString("0");
         if (g.GetComponent<Text>() is Text text) s += " \"" + text.text.Replace("\n", " / ") + "\"";
-        if (g.GetComponent<Image>() is Image image) s += " fill " + image.fillAmount.ToString("0.00") + " " + image.color + (image.crossFadeAlpha < 1 ? " alpha " + image.crossFadeAlpha.ToString("0.00") : "");
+        if (g.GetComponent<Image>() is Image image) s += " fill " + image.fillAmount.ToString("0.00") + " " + image.color + (image.crossFadeAlpha < 1 ? " alpha " + image.crossFadeAlpha.ToString("0.00") : "") + (image.sprite != null ? " sprite " + image.sprite.name : "");
         if (g.GetComponent<Button>() is Button button) s += button.enabled ? " [button]" : " [button off]";
+        if (g.GetComponent<SpriteRenderer>() is SpriteRenderer sprite) s += (sprite.sprite != null ? " sprite " + sprite.sprite.name : "") + (sprite.color != Color.white ? " " + sprite.color : "");
+        foreach (var r in g.GetComponents<Renderer>()) if (!r.enabled) s += " " + r.GetType().Name + " off";
+        foreach (var b in g.GetComponents<Behaviour>()) if (!b.enabled && !(b is Button)) s += " " + b.GetType().Name + " off";
+        if (g.GetComponent<Light2D.LightSprite>() is Light2D.LightSprite light) s += " light " + light.Color;
+        if (g.GetComponent<Light2D.LightObstacleSprite>() is Light2D.LightObstacleSprite obstacle) s += " light " + obstacle.Color;
+        if (g.GetComponent<Animator>() is Animator animator) foreach (var p in animator.parameters) s += " " + p.Key + "=" + p.Value;
+        if (g.GetComponent<InputField>() is InputField field) s += " input \"" + field.text + "\"";
+        if (t is RectTransform rect) s += " size " + rect.sizeDelta;
+        if (g.GetComponent<AudioSource>() is AudioSource audio && audio.isPlaying && audio.clip != null) s += " playing " + audio.clip.name;
         o.WriteLine(s);
         foreach (Transform c in t) Show(o, c, indent + "  ");
     }

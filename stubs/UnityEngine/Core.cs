@@ -114,7 +114,7 @@ namespace UnityEngine
     /// <summary>Keeps its parameters and the last state played, to read back; it animates nothing.</summary>
     public sealed class Animator : Behaviour
     {
-        [NonSerialized] Dictionary<string, object> parameters = new Dictionary<string, object>();
+        [NonSerialized] public readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         [NonSerialized] public string lastPlayed;
         public void SetBool(string name, bool value) { parameters[name] = value; }
         public void SetInteger(string name, int value) { parameters[name] = value; }
