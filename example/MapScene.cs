@@ -394,6 +394,7 @@ public static class MapScene
         var mode = cam.AddComponent<TrainMode>();
         mode.zs = zs; mode.train = tm;
         mode.platform = Go("Platform", world, 0, band - 10);
+        tm.doors = new[] { Go("Door_left", train.transform, -3, 1).AddComponent<Animator>(), Go("Door_right", train.transform, 3, 1).AddComponent<Animator>() };
         if (mapId == 3)
         {
             tm.mode = Train_manager.Train_State.inStation;
@@ -406,7 +407,6 @@ public static class MapScene
         tm.moving_gameobjects = new Transform[4];
         for (int i = 0; i < 3; i++) tm.moving_gameobjects[i] = Go("Scenery_" + i, train.transform, -20 + 20 * i, 10).transform;
         tm.active_gameObject = tm.moving_gameobjects[3] = Go("Station_scenery", train.transform, 0, 10).transform;
-        tm.doors = new[] { Go("Door_left", train.transform, -3, 1).AddComponent<Animator>(), Go("Door_right", train.transform, 3, 1).AddComponent<Animator>() };
         tm.Train_Lights = new Lightning[2];
         for (int i = 0; i < 2; i++)
         {

@@ -231,6 +231,10 @@ public class WorldTests : Play
         bool came = false;
         for (int i = 0; i < 300 && !came; i++) { Host.Step(); came = anim.GetBool("isCome"); }
         Assert.True(came);
+        Do("event Train_manager Animator_Messsage 1");
+        Assert.True(Get<Animator>("Door_left").GetBool("isOpen") && Get<Animator>("Door_right").GetBool("isOpen"));
+        Do("event Train_manager Animator_Messsage 0");
+        Assert.False(Get<Animator>("Door_left").GetBool("isOpen"));
         Assert.True(Spawn.zombies.Count == 2 || Player.Kills == 2);
         foreach (var z in Spawn.zombies.ToArray()) z.SendMessage("ApplyDamage", 100000);
         Do("wait 0.1");
