@@ -87,7 +87,7 @@ public class colletion_items {
 
 
     /// <summary>
-    /// Collected and Destroyed both need anim, which is set only when text_count exists.
+    /// Collected and Destroyed play anim only when text_count's parent has one.
     /// </summary>
     public void Collected(Collect_Item item) {
         count++;
@@ -102,7 +102,7 @@ public class colletion_items {
         // Equality rather than >= means the finish flag fires only on the exact count.
         if (count_active == count) isCollectFinish = true;
 
-        anim.Play("Null");
+        if (anim) anim.Play("Null");
     }
 
     public void Destroyed() {
@@ -116,7 +116,7 @@ public class colletion_items {
 
         if (count_active == count) isCollectFinish = true;
 
-        anim.Play("Null");
+        if (anim) anim.Play("Null");
     }
 
 	public void Initialize() {
@@ -136,12 +136,12 @@ public class colletion_items {
 				}
 
 				int a = 0;
-                // count_active+1 distinct indices are drawn. The first slot picks an index without
-                // showing it, so count_active items become visible.
-                int[] nves = new int[count_active+1];
+                // count_active+1 distinct indices are drawn, at most one per entry. The first slot
+                // picks an index without showing it, so count_active items become visible. Unfilled
+                // slots hold -1, so any index can be drawn.
+                int[] nves = new int[Mathf.Min(count_active+1, content.Length)];
+                for (int n = 0; n < nves.Length; n++) nves[n] = -1;
                 bool isSame = false;
-                // This loop only ends if content has at least count_active+1 entries. With fewer
-                // it spins forever.
                 while (a < nves.Length)
                 {
                     isSame = false;
@@ -153,8 +153,6 @@ public class colletion_items {
                     }
                     else
                     {
-                        // Unfilled slots stay 0, so index 0 always counts as taken and is never
-                        // activated after the first draw.
                         foreach (int c in nves)
                         {
                             if (c == b) isSame = true;

@@ -70,11 +70,11 @@ public class Lightning : MonoBehaviour {
 					timer = Time.time + Random.Range (minTime_enabled, maxTime_enabled);
 					state = 1;
 				}
-				// state goes back to 0 at once, so the next on-time is measured from the moment
-				// the lamp goes dark.
+				// state waits at 2 while the lamp is dark and goes back to 0 when it is lit again,
+				// so the next on-time is measured from then.
 				if (state == 1 && timer < Time.time) {
 					Lightning_enabled (4);
-					state = 0;
+					state = 2;
 				}
 			}
 		}
@@ -120,6 +120,7 @@ public class Lightning : MonoBehaviour {
 			for (int i = 0; i < lightning_light.Length; i++) {
 				lightning_light [i].enabled = true;
 			}
+			state = 0;
 		}
 
 		if (id_state == 4) {

@@ -75,7 +75,7 @@ public class PlayerControl : MonoBehaviour
     public float speedRotation = 15f;             // Скорость поворота (для плавности).
     float speedMove = 500f;              // Скорость передвижения.
 
-    public int[] upgrades_weapon_parameter = new int[4];           // урон, длина магазина, скорострельность, время перезарядки
+    public int[] upgrades_weapon_parameter = new int[4];           // clip upgrade level of each slot
     public int[] ammo_clip = new int[4];                        // количество патронов в магазине
     public int[] temp_ammo_clip_max = new int[4];               // кол-во патронов в магазине
     public int[] load_ammo_gun = new int[4];                     // кол-во патронов в сумке
@@ -252,7 +252,7 @@ public class PlayerControl : MonoBehaviour
             player_HP = player_HP < 0 ? 0 : player_HP;
 
         }
-        else
+        if (player_HP <= 0)
         {
             if (!isDeath)
             {
@@ -479,9 +479,9 @@ public class PlayerControl : MonoBehaviour
     }
     IEnumerator reload_end()
     {
-        // Each level of upgrade slot 2 cuts reload time by 4 percent. Worked example: a 2 second
-        // reload at level 5 takes 2 - 2*20/100 = 1.6 seconds.
-        yield return new WaitForSeconds(weapon[id_type_gun].time_reload[id_gun] - (weapon[id_type_gun].time_reload[id_gun] * (upgrades_weapon_parameter[2] * 4) / 100));
+        // Each level of the weapon's upgrade 2 cuts reload time by 4 percent. Worked example: a 2
+        // second reload at level 5 takes 2 - 2*20/100 = 1.6 seconds.
+        yield return new WaitForSeconds(weapon[id_type_gun].time_reload[id_gun] - (weapon[id_type_gun].time_reload[id_gun] * (PlayerPrefs.GetInt("upgrades_weapon_" + id_type_gun + "_" + id_gun + "_" + 2) * 4) / 100));
         if (load_ammo_gun[id_weapon_slot] >= temp_ammo_clip_max[id_weapon_slot])
         {
             // The pistol reserve is never reduced or saved, so pistol ammo is unlimited.
@@ -522,16 +522,16 @@ public class PlayerControl : MonoBehaviour
     #region ---------выстрела--------
     void Attak()
     {
-        StartCoroutine(SparksFire());
         // Any shot holds the fire-stick aim for 5 seconds.
         timer_temp_attak = 5;
         weapon_sparks.color = color_sparks_fire;
         ammo_clip[id_weapon_slot]--;
 
 
-        // Each level of upgrade slot 1 cuts the fire interval by 4 percent, in the same way reload
-        // time is reduced.
-        temp_fire_rate = weapon[id_type_gun].fire_rate[id_gun] - (weapon[id_type_gun].fire_rate[id_gun] * (upgrades_weapon_parameter[1] * 4) / 100);
+        // Each level of the weapon's upgrade 1 cuts the fire interval by 4 percent, in the same way
+        // reload time is reduced.
+        temp_fire_rate = weapon[id_type_gun].fire_rate[id_gun] - (weapon[id_type_gun].fire_rate[id_gun] * (PlayerPrefs.GetInt("upgrades_weapon_" + id_type_gun + "_" + id_gun + "_" + 1) * 4) / 100);
+        StartCoroutine(SparksFire());
         Audio_sourse_weapon[0].clip = weapon[id_type_gun].sound_gun_fire[id_gun];
         Audio_sourse_weapon[1].clip = weapon[id_type_gun].sound_gun_fire[id_gun];
         // Two sources alternate so a new shot sound does not cut off one that is still playing.
@@ -569,7 +569,7 @@ public class PlayerControl : MonoBehaviour
                     // 100 percent of the base. From upgrade level 5 the roll is fixed at the full
                     // base. The 25 percent bonus is added, and the total is split evenly across
                     // the pellets.
-                    int damage_temp = (int)Random.Range(weapon[id_type_gun].damage[id_gun] * (0.5f + upgrades_weapon_parameter[0] * 0.1f), weapon[id_type_gun].damage[id_gun]);
+                    int damage_temp = (int)Random.Range(weapon[id_type_gun].damage[id_gun] * (0.5f + PlayerPrefs.GetInt("upgrades_weapon_" + id_type_gun + "_" + id_gun + "_" + 0) * 0.1f), weapon[id_type_gun].damage[id_gun]);
                     if (percent_25_damage == 1)
                         damage_temp = damage_temp + (int)(damage_temp * 0.25f);
 
@@ -658,8 +658,8 @@ public class PlayerControl : MonoBehaviour
                     UI_element_scr.Kanistra.SetActive(true);
 
                 }
-            // Reaching the vehicle pays out the mode's money and experience into the saved totals.
-            // These are added on every visit, whether or not a can was delivered.
+            // Reaching the vehicle with a can pays out the mode's money and experience into the
+            // saved totals.
             if (col.gameObject.name == "Dynamic_moto" || col.gameObject.name == "Dynamic_car")
             {
 
@@ -668,8 +668,11 @@ public class PlayerControl : MonoBehaviour
                 // Worked example: 3 of 5 cans shows "Car filling - 60%". The float cast avoids
                 // integer division giving 0.
                 UI_element_scr.Mode3Result.text = "Car filling - " + (int)(((float)zs.Mode3CountCurrent / (float)zs.Mode3Count) * 100) + "%";
-                PlayerPrefs.SetInt("player_cr", PlayerPrefs.GetInt("player_cr") + zs.Mode3Money);
-                PlayerPrefs.SetInt("player_expirians", PlayerPrefs.GetInt("player_expirians") + zs.Mode3Exp);
+                if (UI_element_scr.Kanistra.activeSelf)
+                {
+                    PlayerPrefs.SetInt("player_cr", PlayerPrefs.GetInt("player_cr") + zs.Mode3Money);
+                    PlayerPrefs.SetInt("player_expirians", PlayerPrefs.GetInt("player_expirians") + zs.Mode3Exp);
+                }
                 UI_element_scr.Kanistra.SetActive(false);
                 if (zs.Mode3CountCurrent == zs.Mode3Count)
                     zs.Finish(true);

@@ -58,6 +58,6 @@ public class super_bomb : MonoBehaviour {
         if (timer_active_bomb > 0 & !active_bomb) { timer_active_bomb -= Time.deltaTime; }
 
         //звук
-        if (timer_active_bomb <= 1.4f && timer_active_bomb > 1.3f) audoi_exp.Play();
+        if (timer_active_bomb <= 1.4f && timer_active_bomb + Time.deltaTime > 1.4f) audoi_exp.Play();
     }
 }

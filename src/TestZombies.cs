@@ -42,9 +42,9 @@ public class TestZombies : MonoBehaviour
 
     public void Waves()
     {
-        // int.Parse throws on non-numeric text, and a negative count makes the array allocation
-        // throw.
-        m.ZombiesOnWaves = new int[int.Parse(waves.text)];
+        // Text that is not a count of zero or more keeps the current waves.
+        int count;
+        if (int.TryParse(waves.text, out count) && count >= 0) m.ZombiesOnWaves = new int[count];
         PlayerPrefs.SetInt("testWaves" + PlayerPrefs.GetInt("map_ID"), m.ZombiesOnWaves.Length);
     }
 

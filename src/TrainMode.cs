@@ -40,8 +40,8 @@ public class TrainMode : MonoBehaviour
         {
             // Zombies with local y inside the band (−2 to 2 on "Train", −27 to −18 elsewhere) are
             // kept. Those outside are attached to the platform and killed.
-            if((zomb == null || !(zomb.transform.localPosition.y > (Application.loadedLevelName == "Train" ? 2 : -18)))
-                && !(zomb.transform.localPosition.y < (Application.loadedLevelName == "Train" ? -2 : -27)))
+            if(zomb == null || (!(zomb.transform.localPosition.y > (Application.loadedLevelName == "Train" ? 2 : -18))
+                && !(zomb.transform.localPosition.y < (Application.loadedLevelName == "Train" ? -2 : -27))))
                 continue;
 
             zomb.transform.SetParent(platform.transform);

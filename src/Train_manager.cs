@@ -91,11 +91,13 @@ public class Train_manager : MonoBehaviour {
 		if (mode == Train_State.inTrain) {
 			if (isMov) {
 				// The doors close first. Moving starts after 1 s and the lamps may blink again
-				// after 4 s.
+				// after 4 s, unless a stop comes first.
 				Door_open (false);
 				StartCoroutine ("hold", 1);
 				StartCoroutine ("hold_blink", 4);
 			} else {
+				StopCoroutine ("hold");
+				StopCoroutine ("hold_blink");
 				isCanOpenDoor = true;
 				isMoving = false;
 			}

@@ -118,7 +118,11 @@ public class UI_training : MonoBehaviour
             {
                 // Disabling the Button component, not its object, locks buttons while keeping them
                 // visible.
-                all_buttons[i].enabled = false;
+                all_buttons[i].enabled = main_Step[cur_main_Step].Step[0].isAll_Buttons_active;
+            }
+            for (int i = 0; i < main_Step[cur_main_Step].Step[0].available_Buttons.Count; i++)
+            {
+                main_Step[cur_main_Step].Step[0].available_Buttons[i].enabled = true;
             }
 
             if (main_Step[cur_main_Step].Step[0].active_button)
@@ -177,7 +181,7 @@ public class UI_training : MonoBehaviour
         }
 
         // -----------Деактивация кнопок после отработки----------------
-        if (main_Step[cur_main_Step].Cur_Step > 0 & main_Step[cur_main_Step].Step[main_Step[cur_main_Step].Cur_Step].available_Buttons.Count > 0)
+        if (main_Step[cur_main_Step].Step[main_Step[cur_main_Step].Cur_Step].available_Buttons.Count > 0)
         {
             for (int i = 0; i < main_Step[cur_main_Step].Step[main_Step[cur_main_Step].Cur_Step].available_Buttons.Count; i++)
             {

@@ -79,13 +79,14 @@ public class VirtualJoystick : MonoBehaviour, IDragHandler, IPointerUpHandler, I
         {
             inputVector_fire = Vector3.zero;
             Joystick_img_fire.rectTransform.anchoredPosition = Vector3.zero;
+            StopAllCoroutines();
             fire_ok = false;
         }
     }
 
     /// <summary>
     /// The press moves the knob at once; the fire coroutine sets fire_ok only after 0.15 s, and
-    /// release clears it.
+    /// release clears it and stops a coroutine still waiting.
     /// </summary>
     public virtual void OnPointerDown(PointerEventData ped)
     {

@@ -388,7 +388,7 @@ public class ZombieSpawn : MonoBehaviour
                     //Выбор зомби для спавна.
                     GameObject zombie = (UseRandomZombieTypes)?BaseZombieTypes[Random.Range(0, BaseZombieTypes.Length)]:zombieWavesStandart[CurrentWave].ZombieTypes[Random.Range(0, zombieWavesStandart[CurrentWave].ZombieTypes.Length)];
                     //Если можно спавнить этого зомби.
-                    if (zombie.GetComponent<zombie>().ApearenceLevel <= playerLevel)
+                    if (zombie != null && zombie.GetComponent<zombie>().ApearenceLevel <= playerLevel)
                     {
                         //Создание зомби на случайном спавне.
                         GameObject gamerObject = Instantiate(zombie, ChildSpawns[Random.Range(0, ChildSpawns.Length)].transform.position, Quaternion.identity) as GameObject;
@@ -420,6 +420,11 @@ public class ZombieSpawn : MonoBehaviour
                             //Отнять зомби из текущей волны.
                             zombieWavesStandart[CurrentWave].zombieCount--;
                         }
+                    }
+                    //Если ни один тип волны не может появиться, волна окончена.
+                    else if (System.Array.TrueForAll(UseRandomZombieTypes ? BaseZombieTypes : zombieWavesStandart[CurrentWave].ZombieTypes, z => z == null || z.GetComponent<zombie>().ApearenceLevel > playerLevel))
+                    {
+                        if (UseRandomZombieTypes) zombieWavesRandom[CurrentWave] = 0; else zombieWavesStandart[CurrentWave].zombieCount = 0;
                     }
                     //Время спавна зомби.
                     timer = TimerSpawn;
@@ -455,13 +460,13 @@ public class ZombieSpawn : MonoBehaviour
         isFinish = true;
         //Вывод сообщения.
         Message(win?string.Empty:"Wasted",win?0:1.7f,999f,win?mapSounds.FinishRound:mapSounds.LoseRound);
-        //Определённый текст.
-        ui_element.Mode3Result.text = "✓ Killed all zombies";
-        //Цвет конечного текста.
-        ui_element.Mode3Result.color = new Color(64f/255f,128f/255f,0,1);
         //Если мы выиграли.
         if(win)
         {
+            //Определённый текст.
+            ui_element.Mode3Result.text = "✓ Killed all zombies";
+            //Цвет конечного текста.
+            ui_element.Mode3Result.color = new Color(64f/255f,128f/255f,0,1);
             //Сохранение карты.
             PlayerPrefs.SetInt("Map" + PlayerPrefs.GetInt("map_ID") + PlayerPrefs.GetInt("zMode"),1);
             //Забрать деньги за карту.

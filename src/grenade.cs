@@ -82,12 +82,9 @@ public class grenade : MonoBehaviour {
             //===============================================
             for(int i = 0; i < ray_count; i++)
 			{
-				// Each ray adds i*10 degrees to the rotation left by the last ray, so angles grow
-				// by a running sum, not in even 10 degree steps.
-				start_ray_point.transform.localRotation = Quaternion.Euler(
-					start_ray_point.transform.localRotation.eulerAngles.x + (i * 10),
-					start_ray_point.transform.localRotation.eulerAngles.y,
-					start_ray_point.transform.localRotation.eulerAngles.z);
+				// Each ray turns 10 degrees about the point's x axis from the last ray, so the
+				// default 36 rays cover the circle in even steps.
+				start_ray_point.transform.localRotation = start_ray_point.transform.localRotation * Quaternion.Euler(10, 0, 0);
 				
 				RaycastHit2D hit = Physics2D.Raycast(transform.position,
 					start_ray_point.transform.TransformDirection(Vector2.up),radius_action,

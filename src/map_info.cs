@@ -83,7 +83,7 @@ public class map_info : MonoBehaviour {
         // found over the configured total, boxes over 3 per slot, destroyed objects over
         // dest_level per slot. Box and destroy terms divide by all nine slots, not by enabled
         // modes. With no mode enabled, temp_compl is 0 and the result is not a number.
-        progress_map = (level_complete * 1f / temp_compl + doc_level_mas / (doc_level_max * 1f) + box_level_mas / (3f * temp_mode.Length) + dest_level_mas / (dest_level * temp_mode.Length * 1f))/3;
+        progress_map = (level_complete * 1f / temp_compl + doc_level_mas / (doc_level_max * 1f) + box_level_mas / (3f * temp_mode.Length) + dest_level_mas / (dest_level * temp_mode.Length * 1f))/4;
         // Truncates to one decimal place, e.g. 0.8367 becomes 836 and shows as "83.6%".
         Text_progress_map.text = (int)(progress_map * 1000f) / 10f + "%";
     }

@@ -79,7 +79,7 @@ public class slot_armor_info : MonoBehaviour {
 		image_parameter[2].fillAmount = mobility/100.0f;
 		
 		image_selected.gameObject.SetActive(false);
-		// Start scans five armour slots; OnEnable scans four.
+		// Start and OnEnable scan the five armour slots.
 		for(int i = 0; i < 5; i++)
 		{
 			// Slot values pack type*10+index, so index must stay below 10; Рукавицы (4) index 2 is
@@ -101,7 +101,7 @@ public class slot_armor_info : MonoBehaviour {
 	
 	void OnEnable() {
 		int sum = 0;
-		for(int i = 0; i < 4; i++)
+		for(int i = 0; i < 5; i++)
 		{
 			int tip_w = PlayerPrefs.GetInt("slot_armor_" + i)/10;
 			int id_w = PlayerPrefs.GetInt("slot_armor_" + i)%10;

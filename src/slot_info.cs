@@ -116,8 +116,8 @@ public class slot_info : MonoBehaviour {
 	}
 	
 	void OnEnable() {
-		// Keeps the menu's ammo field current each time the list is shown.
-		menu_scr.parameter_weapon[4] = ammo_weapon;
+		// Keeps the menu's ammo field current for the selected weapon each time the list is shown.
+		if(menu_scr.select_weapon_score == gameObject) menu_scr.parameter_weapon[4] = ammo_weapon;
 		int sum = 0;
 		for(int i = 0; i < 4; i++)
 		{

@@ -138,10 +138,10 @@ public class zombie : MonoBehaviour {
                 // to timer_attack, so hits come once per timer_attack seconds.
                 if (temp_timer_attack <= 0) target_barier.SendMessage("ApplyDamage", Damage);
 
-                Quaternion endRotation = Quaternion.LookRotation((-target_barier.transform.position) - my_transform.position,
-                   transform.TransformDirection(Vector3.up));
+                Quaternion endRotation = Quaternion.LookRotation(target_barier.transform.position - my_transform.position,
+                   new Vector3(0, 0, 2f));
                 Quaternion slerp = Quaternion.Lerp(my_transform.rotation, endRotation, 10f * Time.deltaTime);
-                my_transform.rotation = Quaternion.Euler(my_transform.eulerAngles.x, my_transform.eulerAngles.y, ((float)endRotation.eulerAngles.z));
+                my_transform.rotation = Quaternion.Euler(my_transform.eulerAngles.x, my_transform.eulerAngles.y, ((float)slerp.eulerAngles.z));
 
                 temp_timer_attack = (temp_timer_attack > 0) ? (temp_timer_attack -= Time.deltaTime) : temp_timer_attack = timer_attack;
             }

@@ -42,8 +42,12 @@ public class MapTests : Play
     {
         PlayerPrefs.SetInt("slot_0", 10);
         PlayerPrefs.SetInt("ammo_weapon_1_0", 35);
+        PlayerPrefs.SetInt("slot_2", 20);
+        PlayerPrefs.SetInt("upgrades_weapon_2_0_3", 25);
         Launch(0, "StandartMode");
         var door = Get<Broken_Object>("Door");
+        Do("touch Fire 0 60", "wait 0.05", "release Fire", "wait 0.3");
+        Assert.False(Get<VirtualJoystick>("Fire").fire_ok);
         Do("touch Fire 0 60", "wait 0.1");
         Assert.Equal(300, door.durability);
         Do("wait 0.1");
@@ -182,14 +186,16 @@ public class MapTests : Play
         Assert.True(z.gameObject == null);
 
         var shelf = Get<Broken_Object>("Shelf");
-        shelf.transform.position = new Vector3(0, 2, 0);
-        Zombie(0, 4);
+        shelf.transform.position = new Vector3(1.4f, 2, 0);
+        var biter = Zombie(2, 4).transform;
         Do("wait 3");
         Assert.True(shelf.durability < 300 && shelf.durability >= 270);
+        Vector3 facing = biter.TransformDirection(-Vector2.up), toShelf = (shelf.transform.position - biter.position).normalized;
+        Assert.True(facing.x * toShelf.x + facing.y * toShelf.y > 0.95f, "faces the shelf");
     }
 
     [Fact]
-    public void G8_protection_cuts_damage_and_a_hit_at_zero_loses()
+    public void G8_protection_cuts_damage_and_the_hit_that_reaches_zero_loses()
     {
         Map("map1", ("protection_player", 30));
         Do("wait 0.2");
@@ -197,8 +203,7 @@ public class MapTests : Play
         Assert.Equal(30, Player.player_HP);
         Player.ApplyDamage(100);
         Assert.Equal(0, Player.player_HP);
-        Assert.False(Active("FinishPanel"));
-        Player.ApplyDamage(1);
+        Assert.True(Active("FinishPanel"));
         Do("wait 2");
         Assert.Equal("Wasted", Text("WaveText"));
         Assert.True(Active("FinishPanel"));

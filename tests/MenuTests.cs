@@ -45,7 +45,7 @@ public class MenuTests : Play
         Restart();
         Do("click Button_play", "wait 0.1");
         Assert.Equal("City", Text("Map_1/Text_name_map"));
-        Assert.Equal("33.3%", Text("Map_1/Text_progress_map"));
+        Assert.Equal("25%", Text("Map_1/Text_progress_map"));
         Assert.Equal("Need level: 2", Text("Map_2/Text_unlock_level"));
         Assert.Equal("City progress 75%", Text("Map_2/Text_unlock_progress"));
         Assert.True(Active("Map_2/Image_lock_level"));
@@ -183,6 +183,8 @@ public class MenuTests : Play
         Do("click Slot_armor_4", "click Gloves");
         Assert.Equal(40, PlayerPrefs.GetInt("slot_armor_4"));
         Assert.Equal("icon_Gloves", Get<Image>("Slot_armor_4/Icon_2").sprite.name);
+        Do("click Slot_armor_4");
+        Assert.True(Active("Gloves/image_selected"));
         Do("wait 0.1");
         Assert.Equal(500 * (100 + 80 + 100) / 3 / 100, PlayerPrefs.GetInt("move_speed_player"));
         Launch(0, "StandartMode");

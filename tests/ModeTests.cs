@@ -62,6 +62,8 @@ public class ModeTests : Play
         Assert.Equal("Take 2 jerrycans and fil a car", Text("Mode3Task1"));
         Assert.Equal("Car filling - 33%", Text("Mode3Result"));
         Assert.Equal((15, 25), (PlayerPrefs.GetInt("player_cr"), PlayerPrefs.GetInt("player_expirians")));
+        Teleport(0, 0); Teleport(-5, 0);
+        Assert.Equal((15, 25), (PlayerPrefs.GetInt("player_cr"), PlayerPrefs.GetInt("player_expirians")));
         Teleport(-3, 3); Teleport(-5, 0); Teleport(3, -3);
         Assert.False(Active("FinishPanel"));
         Teleport(-5, 0);

@@ -62,17 +62,26 @@ public class RulesTests : Play
     }
 
     [Fact]
-    public void A_zombie_above_the_players_level_is_not_spawned_and_its_hp_grows_with_the_level()
+    public void A_zombie_above_the_players_level_is_not_spawned_waves_of_only_such_end_and_hp_grows_with_the_level()
     {
         PlayerPrefs.SetInt("level_player", 2);
         Launch(0, "StandartMode");
-        var prefab = Spawn.BaseZombieTypes[0].GetComponent<zombie>();
-        prefab.ApearenceLevel = 3;
+        Spawn.BaseZombieTypes[0].GetComponent<zombie>().ApearenceLevel = 3;
+        var z = Zombie(8, 8).GetComponent<zombie>();
         Do("wait 3");
+        Assert.Equal(100 + 2 * 20, z.HP);
         Assert.Equal(0, Spawn.CurrentZombiesCount);
-        prefab.ApearenceLevel = 2;
-        Do("wait 1");
-        Assert.Equal(1, Spawn.CurrentZombiesCount);
-        Assert.Equal(100 + 2 * 20, Spawn.zombies[0].GetComponent<zombie>().HP);
+        Assert.Equal(new[] { 0, 0 }, Spawn.zombieWavesRandom);
+        Assert.True(Active("FinishPanel"));
+    }
+
+    [Fact]
+    public void A_wave_spawns_past_an_empty_slot_in_its_zombie_types()
+    {
+        Map("map1");
+        Spawn.UseRandomZombieTypes = false;
+        Spawn.zombieWavesStandart[0].ZombieTypes = new[] { null, Spawn.BaseZombieTypes[0] };
+        Do("wait 6");
+        Assert.Equal(2, Spawn.CurrentZombiesCount);
     }
 }

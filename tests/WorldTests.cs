@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -39,6 +40,24 @@ public class WorldTests : Play
         Assert.True(Collection(0).isCollectFinish);
         Spawn.Finish(true);
         Assert.Equal((3, 1, 1), (PlayerPrefs.GetInt("doc_level_00"), PlayerPrefs.GetInt("dest_level_00"), PlayerPrefs.GetInt("box_level_00")));
+    }
+
+    [Fact]
+    public async Task G17_four_safes_show_three_and_a_collection_without_a_counter_still_counts()
+    {
+        Launch(0, "StandartMode");
+        var safes = Collection(2);
+        safes.content = safes.content.Take(4).ToArray();
+        for (int i = 0; i < 8; i++)
+        {
+            var draw = Task.Run(safes.Initialize);
+            Assert.Same(draw, await Task.WhenAny(draw, Task.Delay(5000)));
+            Assert.Equal(3, safes.content.Count(s => s.activeSelf));
+        }
+        var plain = new colletion_items { type = Collection_item_types.BrokenObject, content = new GameObject[0] };
+        plain.Initialize();
+        plain.Destroyed();
+        Assert.Equal(1, plain.count);
     }
 
     [Fact]
@@ -227,10 +246,12 @@ public class WorldTests : Play
     public void G24_at_the_station_a_spent_wave_moves_the_train_and_kills_the_zombies_off_the_platform()
     {
         Host.Load("Station");
+        Spawn.zombies.Add(null);
         var anim = Get<Animator>("Train_manager");
         bool came = false;
         for (int i = 0; i < 300 && !came; i++) { Host.Step(); came = anim.GetBool("isCome"); }
         Assert.True(came);
+        Assert.True(Spawn.zombies.Remove(null));
         Do("event Train_manager Animator_Messsage 1");
         Assert.True(Get<Animator>("Door_left").GetBool("isOpen") && Get<Animator>("Door_right").GetBool("isOpen"));
         Do("event Train_manager Animator_Messsage 0");

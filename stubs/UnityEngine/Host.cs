@@ -24,7 +24,7 @@ namespace UnityEngine
 
         internal class Routine
         {
-            public MonoBehaviour owner; public IEnumerator routine; public object wait; public float until; public int frame;
+            public MonoBehaviour owner; public IEnumerator routine; public string name; public object wait; public float until; public int frame;
         }
 
         // ---- scenes ----
@@ -283,14 +283,16 @@ namespace UnityEngine
         }
 
         // ---- coroutines ----
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string name = null)
         {
             if (routine == null) return null;
             if (!owner.go.activeInHierarchy) { Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!"); return null; }
-            var r = new Routine { owner = owner, routine = routine };
+            var r = new Routine { owner = owner, routine = routine, name = name };
             if (Advance(r)) coroutines.Add(r);
             return new Coroutine();
         }
+        /// <summary>Stops the owner's coroutines, or only those started by that method name.</summary>
+        internal static void StopCoroutines(MonoBehaviour owner, string name) { coroutines.RemoveAll(r => r.owner == owner && (name == null || r.name == name)); }
         static bool Advance(Routine r)
         {
             bool more = false;

@@ -143,8 +143,10 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine); }
-        public Coroutine StartCoroutine(string methodName) { return Host.StartCoroutine(this, (IEnumerator)Host.Invoke(this, methodName, null, false)); }
-        public Coroutine StartCoroutine(string methodName, object value) { return Host.StartCoroutine(this, (IEnumerator)Host.Invoke(this, methodName, value, true)); }
+        public Coroutine StartCoroutine(string methodName) { return Host.StartCoroutine(this, (IEnumerator)Host.Invoke(this, methodName, null, false), methodName); }
+        public Coroutine StartCoroutine(string methodName, object value) { return Host.StartCoroutine(this, (IEnumerator)Host.Invoke(this, methodName, value, true), methodName); }
+        public void StopCoroutine(string methodName) { Host.StopCoroutines(this, methodName); }
+        public void StopAllCoroutines() { Host.StopCoroutines(this, null); }
     }
 
     public class Transform : Component, IEnumerable
