@@ -42,6 +42,7 @@ public class MapTests : Play
     {
         PlayerPrefs.SetInt("slot_0", 10);
         PlayerPrefs.SetInt("ammo_weapon_1_0", 35);
+        // Another slot's clip upgrade leaves this weapon's reload time alone.
         PlayerPrefs.SetInt("slot_2", 20);
         PlayerPrefs.SetInt("upgrades_weapon_2_0_3", 25);
         Launch(0, "StandartMode");
