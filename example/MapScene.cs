@@ -82,6 +82,8 @@ public static class MapScene
         var gr = g.AddComponent<grenade>();
         gr.Type = type; gr.crater_exp = crater; gr.explosion = fx; gr.decalInst = decals;
         gr.start_ray_point = Go("Ray_point", g.transform);
+        // Its x axis points along the view, so the rays' turns about it sweep the map's plane.
+        gr.start_ray_point.transform.localRotation = Quaternion.Euler(0, 90, 0);
         gr.layerMask = ~((1 << Pickups) | (1 << PlayerLayer));
         return g;
     }

@@ -105,9 +105,11 @@ public class MapTests : Play
         Assert.Equal(0, PlayerPrefs.GetInt("grenade_0"));
         var grenade = Obj("Grenade(Clone)").transform;
         Do("wait 2");
-        var zombie = Zombie(grenade.position.x, grenade.position.y + 1).GetComponent<zombie>();
+        var zombie = Zombie(grenade.position.x + 1, grenade.position.y).GetComponent<zombie>();
+        zombie.speed_move = 0;
         Do("wait 1");
         Assert.Equal(1, Count("Crater(Clone)"));
+        Assert.True(Count("Decal_blood(Clone)") > 0);
         Assert.InRange(zombie.HP, 0.1f, 20f);
         Do("wait 2", "click Button_grenade_0", "wait 0.1");
         Assert.Equal(0, Count("Grenade(Clone)"));
