@@ -337,8 +337,8 @@ public class Modes : MonoBehaviour
         {
             case ZombieSpawn.ZombieModes.OneWeapon:
                 PlayerPrefs.SetInt("zMode1Class", (int)GetComponent<menu>().pref_icon_weapon[M1WeaponID].GetComponent<slot_info>().TypeWeapon);
-                PlayerPrefs.SetInt("zMode1Weapon", (int)GetComponent<menu>().pref_icon_weapon[M1WeaponID].GetComponent<slot_info>().id_number_element);
-                PlayerPrefs.SetInt("zMode1Clips", (int)GetComponent<menu>().pref_icon_weapon[M1WeaponID].GetComponent<slot_info>().ammo_clip);
+                PlayerPrefs.SetInt("zMode1Weapon", GetComponent<menu>().pref_icon_weapon[M1WeaponID].GetComponent<slot_info>().id_number_element);
+                PlayerPrefs.SetInt("zMode1Clips", GetComponent<menu>().pref_icon_weapon[M1WeaponID].GetComponent<slot_info>().ammo_clip);
                 break;
 
             case ZombieSpawn.ZombieModes.LowHP:

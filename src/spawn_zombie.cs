@@ -42,7 +42,7 @@ public class spawn_zombie : MonoBehaviour {
 		
 		// With one wave the per-wave array is rebuilt to hold the total; with more, it is left as
 		// set and never read here.
-		if((int)number_waves == 1)
+		if(number_waves == 1)
 		{
 			number_zombie_waves = new int[1];
 			number_zombie_waves[0] = total_zombie;

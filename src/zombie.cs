@@ -115,7 +115,7 @@ public class zombie : MonoBehaviour {
         {
             // A barrier is only attacked if the hit object carries a Broken_Object component, so
             // tagged objects without one are ignored.
-            if (hit2d_r.collider.tag == "broken_object" && (bool)hit2d_r.collider.GetComponent<Broken_Object>())
+            if (hit2d_r.collider.tag == "broken_object" && hit2d_r.collider.GetComponent<Broken_Object>())
             {
                 target_barier = hit2d_r.collider.transform;
                 attack_barier = true;
@@ -141,7 +141,7 @@ public class zombie : MonoBehaviour {
                 Quaternion endRotation = Quaternion.LookRotation(target_barier.transform.position - my_transform.position,
                    new Vector3(0, 0, 2f));
                 Quaternion slerp = Quaternion.Lerp(my_transform.rotation, endRotation, 10f * Time.deltaTime);
-                my_transform.rotation = Quaternion.Euler(my_transform.eulerAngles.x, my_transform.eulerAngles.y, ((float)slerp.eulerAngles.z));
+                my_transform.rotation = Quaternion.Euler(my_transform.eulerAngles.x, my_transform.eulerAngles.y, slerp.eulerAngles.z);
 
                 temp_timer_attack = (temp_timer_attack > 0) ? (temp_timer_attack -= Time.deltaTime) : temp_timer_attack = timer_attack;
             }
