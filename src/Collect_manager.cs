@@ -48,12 +48,11 @@ public class Collect_manager : MonoBehaviour {
     /// </summary>
     public void Finish_info(bool isWin)
     {
-        string saved = "doc_level_" + PlayerPrefs.GetInt("map_ID") + PlayerPrefs.GetInt("zMode");
         if (isWin)
         {
             if (collection[0].count > collection[0].old_count)
             {
-                PlayerPrefs.SetInt(saved, collection[0].count);
+                PlayerPrefs.SetInt("doc_level_" + PlayerPrefs.GetInt("map_ID") + PlayerPrefs.GetInt("zMode"), collection[0].count);
             }
             if (collection[1].count > collection[1].old_count)
             {

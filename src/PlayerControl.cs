@@ -553,8 +553,6 @@ public class PlayerControl : MonoBehaviour
             RaycastHit2D new_shoot = Physics2D.Raycast(point_spawn_ray_gun.transform.position, myTransform.transform.TransformDirection(Vector2.up + new Vector2(temp_size_diff_y_x, 0)), 10000, shoot_layerMask);
             if (new_shoot.collider != null)
             {
-                Transform collider_active = new_shoot.collider.transform.parent;
-
                 #region // Установка декалей
 
                 if (new_shoot.collider.tag == "wall")

@@ -70,8 +70,8 @@ public class grenade : MonoBehaviour {
 		{
 			my_col.enabled = false;
 			
-			GameObject exp  = Instantiate(explosion, transform.position,Quaternion.identity) as GameObject;
-			GameObject crat = Instantiate(crater_exp,transform.position,Quaternion.identity) as GameObject;
+			Instantiate(explosion, transform.position,Quaternion.identity);
+			Instantiate(crater_exp,transform.position,Quaternion.identity);
 			sprite_grenade.enabled = false;
 			
 			Destroy(gameObject,2f);
@@ -92,7 +92,6 @@ public class grenade : MonoBehaviour {
 				
 				if(hit.collider != null)
 				{
-					Transform   my_trans   = hit.collider.transform.parent; // трансформ родителя, куда попал снаряд
 					if(hit.collider.tag == "wall"){ id_decal = 0;} // Декалы для стен взрывом
 					if(hit.collider.tag == "metal"){ id_decal = 1;}
 					if(hit.collider.tag == "wood"){ id_decal = 2;}

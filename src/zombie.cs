@@ -247,7 +247,7 @@ public class zombie : MonoBehaviour {
             HP -= damage;
 
             int a = Random.Range(0, pref_blood.Length);
-           GameObject o = (GameObject)Instantiate(pref_blood[a], transform.position, Quaternion.identity);
+            Instantiate(pref_blood[a], transform.position, Quaternion.identity);
         }
     }
 }
