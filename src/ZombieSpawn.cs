@@ -268,7 +268,7 @@ public class ZombieSpawn : MonoBehaviour
             float[] Exp = new float[zombieWavesStandart.Length];
             // Counts the non-null zombie types per wave. It is the divisor for the average, so
             // null slots in ZombieTypes do not lower it.
-            int[] ExpMIN = new int[zombieWavesStandart.Length];
+            int[] ExpTypesCount = new int[zombieWavesStandart.Length];
             //Конечное число экспы.
             float AllExp = 0;
 
@@ -290,7 +290,7 @@ public class ZombieSpawn : MonoBehaviour
                                 //Узнать сумму экспов всех зомби.
                                 Exp[m] += zombieWavesStandart[m].ZombieTypes[k].GetComponent<zombie>().Exp;
                                 //Узнать число типов для вычисления среднего.
-                                ExpMIN[m]++;
+                                ExpTypesCount[m]++;
                             }
                         }
                     }
@@ -301,12 +301,12 @@ public class ZombieSpawn : MonoBehaviour
             for(int i = 0; i < zombieWavesStandart.Length; i++) 
             {
                 // Skips waves with no valid types, which avoids 0/0 producing NaN in the total.
-                if (ExpMIN[i] > 0)
+                if (ExpTypesCount[i] > 0)
                 {
                     // Expected experience for a wave is the average Exp of its types times its
                     // zombie count. Example: types worth 10 and 20 with zombieCount 6 give
                     // (30/2)*6 = 90.
-                    AllExp += Exp[i] / ExpMIN[i] * zombieWavesStandart[i].zombieCount;
+                    AllExp += Exp[i] / ExpTypesCount[i] * zombieWavesStandart[i].zombieCount;
                 }
             }
             return AllExp;
@@ -319,7 +319,7 @@ public class ZombieSpawn : MonoBehaviour
         {
             //Сумма денег и число типов зомби по волнам.
             float[] Money = new float[zombieWavesStandart.Length];
-            int[] MoneyMIN = new int[zombieWavesStandart.Length];
+            int[] MoneyTypesCount = new int[zombieWavesStandart.Length];
             //Конечное число денег.
             float AllMoney = 0;
 
@@ -341,7 +341,7 @@ public class ZombieSpawn : MonoBehaviour
                                 //Узнать сумму денег всех зомби.
                                 Money[m] += zombieWavesStandart[m].ZombieTypes[k].GetComponent<zombie>().Money;
                                 //Узнать число типов для вычисления среднего.
-                                MoneyMIN[m]++;
+                                MoneyTypesCount[m]++;
                             }
                         }
                     }
@@ -351,11 +351,11 @@ public class ZombieSpawn : MonoBehaviour
             //Получить деньги со всех зомби.
             for(int i = 0; i < zombieWavesStandart.Length; i++) 
             {
-                if (MoneyMIN[i] > 0)
+                if (MoneyTypesCount[i] > 0)
                 {
                     // Same averaging as MapExp but for Money. Example: types worth 4 and 8 with
                     // zombieCount 5 give (12/2)*5 = 30.
-                    AllMoney += Money[i] / MoneyMIN[i] * zombieWavesStandart[i].zombieCount;
+                    AllMoney += Money[i] / MoneyTypesCount[i] * zombieWavesStandart[i].zombieCount;
                 }
             }
             return AllMoney;
@@ -391,9 +391,9 @@ public class ZombieSpawn : MonoBehaviour
                     if (zombie != null && zombie.GetComponent<zombie>().ApearenceLevel <= playerLevel)
                     {
                         //Создание зомби на случайном спавне.
-                        GameObject gamerObject = Instantiate(zombie, ChildSpawns[Random.Range(0, ChildSpawns.Length)].transform.position, Quaternion.identity) as GameObject;
+                        GameObject spawnedZombie = Instantiate(zombie, ChildSpawns[Random.Range(0, ChildSpawns.Length)].transform.position, Quaternion.identity) as GameObject;
                         //Добавление GameObject в массив.
-                        zombies.Add(gamerObject);
+                        zombies.Add(spawnedZombie);
                         //Если есть коллайдеры дверей.
                         if (doorColls.Length != 0)
                         {
@@ -402,7 +402,7 @@ public class ZombieSpawn : MonoBehaviour
                             {
                                 // Each spawned zombie ignores every door collider, so it can walk
                                 // through doors. This needs a Collider2D on the zombie prefab.
-                                Physics2D.IgnoreCollision(gamerObject.GetComponent<Collider2D>(), c, true);
+                                Physics2D.IgnoreCollision(spawnedZombie.GetComponent<Collider2D>(), c, true);
                             }
                         }
                         //Теперь есть на одного зомби больше.
@@ -516,9 +516,9 @@ public class ZombieSpawn : MonoBehaviour
         field.text = message;
         // Hiding runs in its own coroutine. An earlier message's hide can still switch off the
         // field while a later message is showing.
-        StartCoroutine(TexMessageFinish(field, textDuration));
+        StartCoroutine(TextMessageFinish(field, textDuration));
     }
-    IEnumerator TexMessageFinish(Text field, float textDuration)
+    IEnumerator TextMessageFinish(Text field, float textDuration)
     {
         //Сообщение message скрывается через textDuration.
         yield return new WaitForSeconds(textDuration);

@@ -73,11 +73,11 @@ public class mode_info : MonoBehaviour {
 		// Work runs once per request: another script sets the flag, and it is cleared at the end
 		// so PlayerPrefs is not read every frame.
 		if (load_info_mode) {
-			int ID_Money = PlayerPrefs.GetInt("map_ID");
+			int ID_map = PlayerPrefs.GetInt("map_ID");
 			
 			// Keys join map id and mode number with no separator, so map 1 mode 12 and map 11 mode
 			// 2 both read "stars_level_112".
-			stars_mode = PlayerPrefs.GetInt("stars_level_"+ID_Money+(int)TypeMode);
+			stars_mode = PlayerPrefs.GetInt("stars_level_"+ID_map+(int)TypeMode);
 			// Stars are stored as 0 to 3; 2 stars fills the image to 0.67.
 			image_stars.fillAmount = stars_mode/3.0f;
 			
@@ -89,9 +89,9 @@ public class mode_info : MonoBehaviour {
 			}
 			// Documents and destruction show against per-mode maxima set from outside; boxes
 			// always count out of 3.
-			Text_doc.text = PlayerPrefs.GetInt("doc_level_"+ID_Money+(int)TypeMode) + "/"+temp_doc_level_max;
-			Text_box.text = PlayerPrefs.GetInt("box_level_"+ID_Money+(int)TypeMode) + "/3";
-			Text_dest.text = PlayerPrefs.GetInt("dest_level_"+ID_Money+(int)TypeMode) + "/"+dest_level_max;
+			Text_doc.text = PlayerPrefs.GetInt("doc_level_"+ID_map+(int)TypeMode) + "/"+temp_doc_level_max;
+			Text_box.text = PlayerPrefs.GetInt("box_level_"+ID_map+(int)TypeMode) + "/3";
+			Text_dest.text = PlayerPrefs.GetInt("dest_level_"+ID_map+(int)TypeMode) + "/"+dest_level_max;
 			load_info_mode = false;
 		}
 	}
