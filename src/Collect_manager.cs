@@ -138,27 +138,27 @@ public class colletion_items {
                 // count_active+1 distinct indices are drawn, at most one per entry. The first slot
                 // picks an index without showing it, so count_active items become visible. Unfilled
                 // slots hold -1, so any index can be drawn.
-                int[] nves = new int[Mathf.Min(count_active+1, content.Length)];
-                for (int n = 0; n < nves.Length; n++) nves[n] = -1;
+                int[] drawn_ids = new int[Mathf.Min(count_active+1, content.Length)];
+                for (int n = 0; n < drawn_ids.Length; n++) drawn_ids[n] = -1;
                 bool isSame = false;
-                while (a < nves.Length)
+                while (a < drawn_ids.Length)
                 {
                     isSame = false;
                     int b = Random.Range(0, content.Length);
                     if (a == 0)
                     {
-                        nves[a] = b;
+                        drawn_ids[a] = b;
                         a++;
                     }
                     else
                     {
-                        foreach (int c in nves)
+                        foreach (int c in drawn_ids)
                         {
                             if (c == b) isSame = true;
                         }
                         if (!isSame)
                         {
-                            nves[a] = b;
+                            drawn_ids[a] = b;
                             content[b].SetActive(true);
                             a++;
                         }

@@ -513,9 +513,9 @@ public class PlayerControl : MonoBehaviour
     {
         for (int i = 0; i < 4; i++)
         {
-            int id_type_gun_batl1 = PlayerPrefs.GetInt("slot_" + i);
-            int id_type_gun1 = id_type_gun_batl1 / 10;
-            int id_gun1 = id_type_gun_batl1 % 10;
+            int slot_code = PlayerPrefs.GetInt("slot_" + i);
+            int id_type_gun1 = slot_code / 10;
+            int id_gun1 = slot_code % 10;
             if (id_type_gun1 != 0) PlayerPrefs.SetInt("ammo_weapon_" + id_type_gun1 + "_" + id_gun1, load_ammo_gun[i] + ammo_clip[i]);
         }
     }

@@ -11,7 +11,7 @@ public class super_bomb : MonoBehaviour {
     public int radius;
     public int damage;
     private float timer_active_bomb = 3;
-    AudioSource audoi_exp;
+    AudioSource audio_exp;
     GameObject splash;
 
 	Collider2D col;
@@ -20,7 +20,7 @@ public class super_bomb : MonoBehaviour {
     
 	// Use this for initialization
 	void Start () {
-        audoi_exp = this.gameObject.GetComponent<AudioSource>();
+        audio_exp = this.gameObject.GetComponent<AudioSource>();
         splash = GameObject.Find("Main Camera").GetComponent<UI_element>().image_splash.gameObject;
 
 		col = GetComponent<Collider2D>();
@@ -58,6 +58,6 @@ public class super_bomb : MonoBehaviour {
         if (timer_active_bomb > 0 & !active_bomb) { timer_active_bomb -= Time.deltaTime; }
 
         //звук
-        if (timer_active_bomb <= 1.4f && timer_active_bomb + Time.deltaTime > 1.4f) audoi_exp.Play();
+        if (timer_active_bomb <= 1.4f && timer_active_bomb + Time.deltaTime > 1.4f) audio_exp.Play();
     }
 }
