@@ -8,7 +8,7 @@ public class MapTests : Play
     static int Count(string name) { return Host.FindAll(name).Count; }
 
     [Fact]
-    public void G1_the_hud_shows_hp_ammo_weapons_grenades_and_face()
+    public void The_hud_shows_hp_ammo_weapons_grenades_and_face()
     {
         PlayerPrefs.SetInt("slot_3", 99);
         PlayerPrefs.SetInt("grenade_1", 2);
@@ -23,7 +23,7 @@ public class MapTests : Play
     }
 
     [Fact]
-    public void G2_the_move_stick_pushes_and_turns_the_player_and_the_camera_follows()
+    public void The_move_stick_pushes_and_turns_the_player_and_the_camera_follows()
     {
         Launch(0, "StandartMode");
         Do("touch Move 60 0", "wait 1");
@@ -38,7 +38,7 @@ public class MapTests : Play
     }
 
     [Fact]
-    public void G3_shots_hit_what_is_in_front_count_down_the_clip_and_reload_from_the_reserve()
+    public void Shots_hit_what_is_in_front_count_down_the_clip_and_reload_from_the_reserve()
     {
         PlayerPrefs.SetInt("slot_0", 10);
         PlayerPrefs.SetInt("ammo_weapon_1_0", 35);
@@ -69,7 +69,7 @@ public class MapTests : Play
     }
 
     [Fact]
-    public void G3_a_reserve_shorter_than_a_clip_goes_into_the_first_clip_once()
+    public void A_reserve_shorter_than_a_clip_goes_into_the_first_clip_once()
     {
         PlayerPrefs.SetInt("slot_0", 10);
         PlayerPrefs.SetInt("ammo_weapon_1_0", 10);
@@ -81,7 +81,7 @@ public class MapTests : Play
     }
 
     [Fact]
-    public void G4_change_weapon_arms_the_next_filled_slot()
+    public void Change_weapon_arms_the_next_filled_slot()
     {
         PlayerPrefs.SetInt("slot_1", 10);
         PlayerPrefs.SetInt("slot_2", 99);
@@ -96,7 +96,7 @@ public class MapTests : Play
     }
 
     [Fact]
-    public void G5_a_grenade_is_thrown_from_stock_and_its_blast_hurts_the_zombies_near_it()
+    public void A_grenade_is_thrown_from_stock_and_its_blast_hurts_the_zombies_near_it()
     {
         PlayerPrefs.SetInt("grenade_0", 1);
         Launch(0, "StandartMode");
@@ -116,7 +116,7 @@ public class MapTests : Play
     }
 
     [Fact]
-    public void G5_the_mine_the_molotov_and_the_super_bomb()
+    public void The_mine_the_molotov_and_the_super_bomb()
     {
         PlayerPrefs.SetInt("grenade_1", 1);
         PlayerPrefs.SetInt("grenade_2", 1);
@@ -149,7 +149,7 @@ public class MapTests : Play
     }
 
     [Fact]
-    public void G6_waves_start_after_the_delay_from_the_load_and_the_last_cleared_wins()
+    public void Waves_start_after_the_delay_from_the_load_and_the_last_cleared_wins()
     {
         Do("wait 3");
         Launch(0, "StandartMode");
@@ -171,7 +171,7 @@ public class MapTests : Play
     }
 
     [Fact]
-    public void G7_zombies_walk_to_their_target_bite_what_is_in_front_and_pay_when_killed()
+    public void Zombies_walk_to_their_target_bite_what_is_in_front_and_pay_when_killed()
     {
         Launch(0, "StandartMode");
         var z = Zombie(0, 4).GetComponent<zombie>();
@@ -198,7 +198,7 @@ public class MapTests : Play
     }
 
     [Fact]
-    public void G8_protection_cuts_damage_and_the_hit_that_reaches_zero_loses()
+    public void Protection_cuts_damage_and_the_hit_that_reaches_zero_loses()
     {
         Map("map1", ("protection_player", 30));
         Do("wait 0.2");
@@ -214,7 +214,7 @@ public class MapTests : Play
     }
 
     [Fact]
-    public void G9_one_weapon_keeps_the_menus_weapon_without_change_and_999_ammo()
+    public void One_weapon_keeps_the_menus_weapon_without_change_and_999_ammo()
     {
         Launch(0, "OneWeapon");
         Do("wait 0.2");

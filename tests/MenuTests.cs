@@ -13,7 +13,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void M1_comic_pages_come_by_wait_time_then_the_play_button_and_it_shows_once()
+    public void Comic_pages_come_by_wait_time_then_the_play_button_and_it_shows_once()
     {
         Do("wait 0.1", "click Button_story", "wait 1.5");
         Assert.True(Active("Comix_page_1"));
@@ -30,7 +30,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void M2_the_comic_play_button_starts_map1_in_the_standard_mode()
+    public void The_comic_play_button_starts_map1_in_the_standard_mode()
     {
         Do("click Button_story", "wait 7.5", "click Button_play_comix", "wait 0.1");
         Assert.Equal("map1", Application.loadedLevelName);
@@ -39,7 +39,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void M3_map_cards_show_progress_and_locks_and_a_locked_card_does_nothing()
+    public void Map_cards_show_progress_and_locks_and_a_locked_card_does_nothing()
     {
         for (int i = 0; i < 9; i++) PlayerPrefs.SetInt("Map0" + i, 1);
         Restart();
@@ -54,7 +54,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void M4_an_open_card_lists_its_modes_with_their_records_and_back_returns_to_the_maps()
+    public void An_open_card_lists_its_modes_with_their_records_and_back_returns_to_the_maps()
     {
         for (int i = 0; i < 9; i++) { PlayerPrefs.SetInt("Map0" + i, 1); PlayerPrefs.SetInt("doc_level_0" + i, 3); PlayerPrefs.SetInt("box_level_0" + i, 3); }
         Restart(("level_player", 2), ("stars_level_10", 2), ("doc_level_10", 1), ("dest_level_10", 2));
@@ -84,7 +84,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void M5_a_mode_saves_its_settings_and_loads_its_map()
+    public void A_mode_saves_its_settings_and_loads_its_map()
     {
         for (int i = 0; i < 9; i++) PlayerPrefs.SetInt("stars_level_0" + i, 1);
         Restart();
@@ -100,7 +100,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void M6_the_tester_panel_overrides_the_waves_per_map()
+    public void The_tester_panel_overrides_the_waves_per_map()
     {
         Do("toggle Toggle_test");
         Assert.True(Active("ChangeGroup"));
@@ -117,7 +117,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void M7_a_slot_button_then_an_owned_weapon_fills_that_slot_and_the_map_holds_it()
+    public void A_slot_button_then_an_owned_weapon_fills_that_slot_and_the_map_holds_it()
     {
         Restart(("weapon_buy_1_0", 1), ("weapon_buy_2_0", 1), ("ammo_weapon_1_0", 40), ("ammo_weapon_2_0", 10));
         Assert.Equal("LOCK - Need level 2", Text("Magnum/name_element"));
@@ -149,7 +149,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void M8_in_the_shop_view_a_weapon_card_shows_its_panel_and_ammo()
+    public void In_the_shop_view_a_weapon_card_shows_its_panel_and_ammo()
     {
         Restart(("level_player", 3));
         Do("click Button_shop", "click Rifle");
@@ -172,7 +172,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void M9_armour_in_two_slots_sets_the_players_hp_protection_and_speed()
+    public void Armour_in_two_slots_sets_the_players_hp_protection_and_speed()
     {
         Do("click Slot_armor_1");
         Assert.Equal(1f, Get<Image>("Vest/bar_hp").fillAmount, 3);
@@ -194,7 +194,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void M10_in_the_shop_view_an_armour_card_shows_its_preview_and_name()
+    public void In_the_shop_view_an_armour_card_shows_its_preview_and_name()
     {
         Do("click Button_shop", "click Slot_armor_0", "click Vest");
         Assert.True(Active("icon_score_armor_vest"));
@@ -208,7 +208,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void M11_a_purchase_is_unpaid_unless_the_store_took_payment()
+    public void A_purchase_is_unpaid_unless_the_store_took_payment()
     {
         Do("click Button_buy_0", "click Button_buy_9");
         Assert.Equal(0, PlayerPrefs.GetInt("pl_prem_cr"));
@@ -225,7 +225,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void M14_the_shop_sells_open_affordable_items_once_and_rounds_by_25()
+    public void The_shop_sells_open_affordable_items_once_and_rounds_by_25()
     {
         Restart(("player_cr", 1000), ("pl_prem_cr", 30), ("level_player", 3));
         (int, int) Money() { return (PlayerPrefs.GetInt("player_cr"), PlayerPrefs.GetInt("pl_prem_cr")); }
@@ -248,7 +248,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void M12_the_tutorial_leads_through_its_steps_once()
+    public void The_tutorial_leads_through_its_steps_once()
     {
         Restart(("Comix_", 1));
         int plays = 0;
@@ -272,7 +272,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void M13_editor_commands_fill_the_weapon_names()
+    public void Editor_commands_fill_the_weapon_names()
     {
         var modes = Get<Modes>("Main Camera");
         modes.weapons = null;

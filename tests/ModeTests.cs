@@ -18,7 +18,7 @@ public class ModeTests : Play
     }
 
     [Fact]
-    public void G10_low_hp_shows_medkits_drains_hp_and_a_medkit_heals_a_share_of_base_hp()
+    public void Low_hp_shows_medkits_drains_hp_and_a_medkit_heals_a_share_of_base_hp()
     {
         Do("click Slot_armor_0", "click Vest");
         Launch(0, "LowHP");
@@ -34,7 +34,7 @@ public class ModeTests : Play
     }
 
     [Fact]
-    public void G10_the_drain_keeps_its_own_one_second_beat_and_a_heal_stops_at_base_hp()
+    public void The_drain_keeps_its_own_one_second_beat_and_a_heal_stops_at_base_hp()
     {
         Map("map1", ("zMode", 2), ("zMode2Damage", 10), ("zMode2Medicine", 30));
         Do("wait 2.1");
@@ -46,7 +46,7 @@ public class ModeTests : Play
     }
 
     [Fact]
-    public void G11_jerrycans_go_to_the_car_one_by_one_and_the_last_wins()
+    public void Jerrycans_go_to_the_car_one_by_one_and_the_last_wins()
     {
         Launch(0, "Kanistru");
         Assert.Equal("Take 3 jerrycans and fil a car", Text("Mode3Task1"));
@@ -77,7 +77,7 @@ public class ModeTests : Play
     }
 
     [Fact]
-    public void G12_the_wounded_hostage_follows_the_player_and_its_death_loses()
+    public void The_wounded_hostage_follows_the_player_and_its_death_loses()
     {
         Launch(0, "Chuvak");
         var hostage = Obj("Hostage(Clone)");
@@ -103,7 +103,7 @@ public class ModeTests : Play
     }
 
     [Fact]
-    public void G13_hostages_cross_from_a_to_b_until_all_are_protected()
+    public void Hostages_cross_from_a_to_b_until_all_are_protected()
     {
         (string, float)[] noZombies = { ("zChangeSpawn", 1), ("zWaves", 0), ("zMode5HP", 20), ("zMode5All", 4) };
         Map("map1", noZombies.Concat(new[] { ("zMode", 5f), ("zMode5Map", 1f) }).ToArray());
@@ -124,7 +124,7 @@ public class ModeTests : Play
     }
 
     [Fact]
-    public void G14_the_boss_must_die_then_the_waves_end_with_a_win()
+    public void The_boss_must_die_then_the_waves_end_with_a_win()
     {
         Map("map1", ("zMode", 6), ("zChangeSpawn", 1), ("zWaves", 0), ("zMaxZombies", 2), ("hp_player", 100000));
         var boss = Obj("Boss(Clone)");
@@ -144,7 +144,7 @@ public class ModeTests : Play
     }
 
     [Fact]
-    public void G15_time_survive_counts_down_then_stops_the_spawns()
+    public void Time_survive_counts_down_then_stops_the_spawns()
     {
         Map("map1", ("zMode", 7), ("zMode7Time", 5), ("zChangeSpawn", 1), ("zWaves", 0), ("zMaxZombies", 3), ("hp_player", 100000));
         Do("wait 0.1");
@@ -162,7 +162,7 @@ public class ModeTests : Play
     }
 
     [Fact]
-    public void G16_endless_brings_a_new_wave_each_time_one_is_spent()
+    public void Endless_brings_a_new_wave_each_time_one_is_spent()
     {
         Map("map1", ("zMode", 8), ("zMode8Count", 2), ("zChangeSpawn", 1), ("zWaves", 0), ("zMaxZombies", 5), ("hp_player", 100000));
         Do("wait 3.1");

@@ -11,7 +11,7 @@ public class WorldTests : Play
     static colletion_items Collection(int i) { return Get<Collect_manager>("Main Camera").collection[i]; }
 
     [Fact]
-    public void G17_breakables_break_safes_weaken_documents_are_collected_and_records_saved_on_a_win()
+    public void Breakables_break_safes_weaken_documents_are_collected_and_records_saved_on_a_win()
     {
         Launch(0, "StandartMode");
         Obj("Shelf").SendMessage("ApplyDamage", 301);
@@ -43,7 +43,7 @@ public class WorldTests : Play
     }
 
     [Fact]
-    public async Task G17_four_safes_show_three_and_a_collection_without_a_counter_still_counts()
+    public async Task Four_safes_show_three_and_a_collection_without_a_counter_still_counts()
     {
         Launch(0, "StandartMode");
         var safes = Collection(2);
@@ -61,7 +61,7 @@ public class WorldTests : Play
     }
 
     [Fact]
-    public void G18_the_won_finish_screen_adds_up_the_run_and_saves_stars_and_money()
+    public void The_won_finish_screen_adds_up_the_run_and_saves_stars_and_money()
     {
         PlayerPrefs.SetInt("expirians_50_percend", 1);
         Launch(0, "StandartMode");
@@ -86,7 +86,7 @@ public class WorldTests : Play
     }
 
     [Fact]
-    public void G19_the_lost_finish_screen_shows_an_ad_unless_paid_saves_the_total_and_restarts()
+    public void The_lost_finish_screen_shows_an_ad_unless_paid_saves_the_total_and_restarts()
     {
         Launch(0, "StandartMode");
         Player.Money = 7;
@@ -109,7 +109,7 @@ public class WorldTests : Play
     }
 
     [Fact]
-    public void G20_the_pause_shop_sells_ammo_and_explosives_and_converts_premium_money()
+    public void The_pause_shop_sells_ammo_and_explosives_and_converts_premium_money()
     {
         PlayerPrefs.SetInt("slot_1", 10);
         PlayerPrefs.SetInt("player_cr", 100);
@@ -141,7 +141,7 @@ public class WorldTests : Play
     }
 
     [Fact]
-    public void G20_the_test_button_flashes_blood_and_the_pause_buttons_leave_the_run()
+    public void The_test_button_flashes_blood_and_the_pause_buttons_leave_the_run()
     {
         Launch(0, "StandartMode");
         Do("wait 0.2", "click Button_test");
@@ -160,7 +160,7 @@ public class WorldTests : Play
     }
 
     [Fact]
-    public void G21_lighting_follows_the_difficulty()
+    public void Lighting_follows_the_difficulty()
     {
         Light2dManager Lights(string map)
         {
@@ -186,7 +186,7 @@ public class WorldTests : Play
     }
 
     [Fact]
-    public void G22_lightning_bursts_and_lamps_blink_only_while_allowed()
+    public void Lightning_bursts_and_lamps_blink_only_while_allowed()
     {
         Host.Load("Train");
         var sky = Get<MeshRenderer>("Lightning");
@@ -208,7 +208,7 @@ public class WorldTests : Play
     }
 
     [Fact]
-    public void G23_the_camera_rests_then_shakes()
+    public void The_camera_rests_then_shakes()
     {
         Host.Load("Train");
         var cam = Obj("Main Camera").transform;
@@ -219,7 +219,7 @@ public class WorldTests : Play
     }
 
     [Fact]
-    public void G24_the_train_starts_and_stops_its_scenery_wraps_and_its_doors_open_when_stopped()
+    public void The_train_starts_and_stops_its_scenery_wraps_and_its_doors_open_when_stopped()
     {
         Host.Load("Train");
         Host.Step();
@@ -243,7 +243,7 @@ public class WorldTests : Play
     }
 
     [Fact]
-    public void G24_at_the_station_a_spent_wave_moves_the_train_and_kills_the_zombies_off_the_platform()
+    public void At_the_station_a_spent_wave_moves_the_train_and_kills_the_zombies_off_the_platform()
     {
         Host.Load("Station");
         Spawn.zombies.Add(null);
@@ -265,7 +265,7 @@ public class WorldTests : Play
     }
 
     [Fact]
-    public void G25_the_simple_spawner_sends_its_zombies_through_its_points()
+    public void The_simple_spawner_sends_its_zombies_through_its_points()
     {
         Do("level Spawner", "wait 5.4");
         Assert.Empty(Host.FindAll("Zombie(Clone)"));
@@ -278,7 +278,7 @@ public class WorldTests : Play
     }
 
     [Fact]
-    public void G26_small_parts_keys_clicks_fading_decals_and_expected_rewards()
+    public void Small_parts_keys_clicks_fading_decals_and_expected_rewards()
     {
         Launch(0, "StandartMode");
         Assert.Equal(185f, Spawn.MapExp);
